@@ -1,0 +1,55 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// El motor sustituto es un único estado global, como Unity: las pruebas van de una en una.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Cada prueba empieza con el motor reiniciado, una carpeta de datos vacía y la salida capturada.
+/// </summary>
+public abstract class PruebaMotor : IDisposable {
+	protected readonly string carpeta;
+	readonly StringWriter salida = new StringWriter();
+	readonly TextWriter salidaOriginal = Console.Out;
+
+	protected PruebaMotor() {
+		carpeta = Path.Combine(Path.GetTempPath(), "pruebas-juego-" + Guid.NewGuid().ToString("N"));
+		Reiniciar(SystemLanguage.English);
+		Console.SetOut(salida);
+	}
+
+	/// <summary>
+	/// Como cerrar y volver a abrir el juego: la carpeta de datos sigue.
+	/// </summary>
+	protected void Reiniciar(SystemLanguage idioma) {
+		Motor.Reiniciar();
+		Motor.DefinirAplicacion(carpeta, idioma);
+		Motor.DefinirPantalla(768, 1024, 132);
+		BugoSDK.BugoHelper.FijarPremiumSoloPruebas(false);
+	}
+
+	protected string Salida { get { return salida.ToString(); } }
+
+	protected static GestorPartida CrearGestorPartida(int escenarioForzado = 0) {
+		GestorPartida gestor = null;
+		Motor.Construir(() => {
+			GameObject go = new GameObject("GestorPartida");
+			go.tag = "GestorPartida";
+			gestor = go.AddComponent<GestorPartida>();
+			gestor.escenarioFORZADO = escenarioForzado;
+			go.AddComponent<ObjetoPersistenteEntreEscenas>();
+		});
+		Motor.Frame();
+		return gestor;
+	}
+
+	public void Dispose() {
+		Console.SetOut(salidaOriginal);
+		Assert.Empty(Motor.excepciones);
+		if (Directory.Exists(carpeta)) {
+			Directory.Delete(carpeta, true);
+		}
+	}
+}
