@@ -188,7 +188,8 @@ namespace UnityEngine {
 			if (grados >= 359.9999) {
 				grados = 0;
 			}
-			return (float)grados;
+			// Sin el cero negativo
+			return (float)grados + 0f;
 		}
 
 		static Quaternion Normalizar(Quaternion q) {

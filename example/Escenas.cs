@@ -1,0 +1,167 @@
+using System;
+using Holoville.HOTween;
+using TouchScript.Gestures;
+using UnityEngine;
+
+namespace Anfitrion {
+
+	/// <summary>
+	/// La lista de escenas del juego, en el orden de la compilación, y lo que lleva cada una: solo
+	/// los objetos que sus scripts buscan o que el inspector les enlazaría, en blanco.
+	/// </summary>
+	public static partial class Escenas {
+
+		public static readonly string[] Juego = {
+			"0-intro",
+			"1-inicializaciones",
+			"2-home",
+			"3-Recibidor (ir demo)",
+			"3-distribuidor_tipo_juego",
+			"4-seleccion_escenario",
+			"4-Recibidor (seleccion escenario y tipo juego)",
+			"5-0-seleccion_monstruo-desmontar",
+			"5-1-seleccion_monstruo-montar",
+			"6-0-Habitacion",
+			"6-1-Cocina",
+			"6-2-Comedor",
+			"98-0-pares-iPad",
+			"98-1-pares-iPhone",
+			"99-config"
+		};
+
+		public static void DefinirJuego() {
+			foreach (string nombre in Juego) {
+				string escena = nombre;
+				Motor.DefinirEscena(escena, () => Construir(escena));
+			}
+			Recursos.Definir();
+		}
+
+		static void Construir(string escena) {
+			switch (escena) {
+			case "0-intro":
+				Intro();
+				break;
+			case "1-inicializaciones":
+				Inicializaciones();
+				break;
+			case "2-home":
+				Home();
+				break;
+			case "99-config":
+				Config();
+				break;
+			default:
+				Piezas.Gestor();
+				Piezas.CamaraMenu();
+				break;
+			}
+		}
+
+		// ---------------------------------------------------
+
+		static void Intro() {
+			Piezas.Gestor();
+			Piezas.CamaraMenu();
+			ControlFadeInOut fundido = Piezas.Fundido();
+			GameObject menu = Piezas.Objeto("Menu");
+			ControlMenuIntro intro = menu.AddComponent<ControlMenuIntro>();
+			intro.controlFadeInOut = fundido;
+			intro.saltarIntro = menu.BotonTap("SaltarIntro", 0, 0, 768, 1024);
+		}
+
+		static void Inicializaciones() {
+			Piezas.Gestor();
+			Piezas.CamaraMenu();
+			if (GameObject.Find("/Sonidos") == null) {
+				GameObject sonidos = Piezas.Objeto("Sonidos");
+				sonidos.AddComponent<ObjetoPersistenteEntreEscenas>();
+				GameObject musica = sonidos.Hijo("MusicaGeneral");
+				musica.AddComponent<AudioSource>();
+				ControlMusicaGeneral control = musica.AddComponent<ControlMusicaGeneral>();
+				control.musicaHome = Piezas.Clip("MusicaHome", 60);
+				control.volumenHome = 1;
+				control.musicaJuego = new AudioClip[] { Piezas.Clip("MusicaJuego1", 90), Piezas.Clip("MusicaJuego2", 90), Piezas.Clip("MusicaJuego3", 90) };
+				control.volumenJuego = 0.6f;
+				musica.AddComponent<ControlMusica>();
+				sonidos.Sonido("GUI_In");
+				sonidos.Sonido("GUI_Out");
+			}
+			Piezas.Objeto("CalidadVisual").AddComponent<CalidadVisual>();
+			Piezas.Objeto("CargarEscenaHome").AddComponent<CargarEscenaHome>();
+		}
+
+		static void Home() {
+			Piezas.Gestor();
+			Piezas.CamaraMenu();
+			ControlFadeInOut fundido = Piezas.Fundido();
+
+			// La animación de entrada y lo que la salta
+			GameObject animacion = Piezas.Objeto("AnimacionHome");
+			ControlAnimacionHome animadores = animacion.AddComponent<ControlAnimacionHome>();
+			animadores.animatorCamara = animacion.Hijo("Camara").AddComponent<Animator>();
+			animadores.animatorBoca = animacion.Hijo("Boca").AddComponent<Animator>();
+			animadores.animatorParpados = animacion.Hijo("Parpados").AddComponent<Animator>();
+			animadores.animatorOjo = animacion.Hijo("Ojo").AddComponent<Animator>();
+			animadores.animatorSudorDer = animacion.Hijo("SudorDer").AddComponent<Animator>();
+			animadores.animatorSudorIzq = animacion.Hijo("SudorIzq").AddComponent<Animator>();
+			animadores.animatorLogoDis = animacion.Hijo("LogoDis").AddComponent<Animator>();
+			animadores.animatorLogoMons = animacion.Hijo("LogoMons").AddComponent<Animator>();
+			animadores.animatorLogoTer = animacion.Hijo("LogoTer").AddComponent<Animator>();
+			GameObject logo = Piezas.Objeto("LogoDismonster");
+			GameObject particulasLogo = logo.Hijo("ParticulasLogo");
+			particulasLogo.AddComponent<ParticleSystem>();
+
+			// Empieza antes que el área de saltar, que oculta hasta su momento
+			ControlSincronizarMusica sincronizar = Piezas.Objeto("SincronizarMusica").AddComponent<ControlSincronizarMusica>();
+			GameObject menu = Piezas.Objeto("Menu");
+			GameObject saltar = Piezas.Objeto("SaltarAnimacionHome");
+			sincronizar.animacionHome = animacion;
+			sincronizar.logoDismonster = logo;
+			sincronizar.saltarAnimacionHome = saltar;
+
+			saltar.transform.localPosition = new Vector3(0, 0, -20);
+			saltar.AddComponent<BoxCollider>().size = new Vector3(768, 1024, 1);
+			saltar.AddComponent<TapGesture>();
+			ControlSaltarAnimacionHome saltarAnimacion = saltar.AddComponent<ControlSaltarAnimacionHome>();
+			saltarAnimacion.saltarAnimacion = saltar;
+			saltarAnimacion.menuHome = menu;
+			saltarAnimacion.animacionHome = animacion;
+			saltarAnimacion.particulasLogo = particulasLogo;
+
+			// El menú
+			ControlMenuHome control = menu.AddComponent<ControlMenuHome>();
+			control.controlFadeInOut = fundido;
+			control.play = menu.BotonTap("Play", 0, -120, 300, 300);
+			control.config = menu.BotonMantener("Config", 320, 450, 3);
+
+			control.forParents = menu.BotonMantener("ForParents", 0, 600, 3, typeof(TapGesture));
+			control.forParents.AddComponent<MostrarBotonForParents>();
+			control.forParentsLiteralTitulo = control.forParents.Texto("LiteralTitulo");
+			GameObject instruccionesPadres = menu.Hijo("ForParentsInstrucciones", -11, 420, -9);
+			instruccionesPadres.transform.localScale = Vector3.zero;
+			control.forParentsInstrucciones = instruccionesPadres.transform;
+			control.forParentsLiteralInstrucciones = instruccionesPadres.Texto("LiteralInstrucciones");
+
+			control.infoMasApps = menu.BotonMantener("InfoMasApps", 0, -600, 3, typeof(TapGesture));
+			control.infoMasApps.AddComponent<CargarInfoMasApps>();
+			GameObject instruccionesMasApps = menu.Hijo("InfoMasAppsInstrucciones", 11, -290, -9);
+			instruccionesMasApps.transform.localScale = Vector3.zero;
+			control.infoMasAppsInstrucciones = instruccionesMasApps.transform;
+			control.infoMasAppsLiteralInstrucciones = instruccionesMasApps.Texto("LiteralInstrucciones");
+		}
+
+		static void Config() {
+			Piezas.Gestor();
+			Piezas.CamaraMenu();
+			ControlFadeInOut fundido = Piezas.Fundido();
+			Piezas.Objeto("AltoCm").AddComponent<GUIText>();
+			GameObject menu = Piezas.Objeto("Menu");
+			ControlMenuConfig control = menu.AddComponent<ControlMenuConfig>();
+			control.controlFadeInOut = fundido;
+			control.home = menu.BotonTap("Home", -300, 430);
+			control.reset = menu.BotonTap("Reset", 0, 100, 300, 120);
+			control.desbloquear = menu.BotonTap("Desbloquear", 0, -100, 300, 120);
+		}
+	}
+}
