@@ -162,6 +162,9 @@ namespace Anfitrion {
 				if ((c.cullingMask & (1 << go.layer)) != 0) {
 					Vector3 p = c.WorldToScreenPoint(centro);
 					if (p.z > 0) {
+						if (p.x < 0 || p.y < 0 || p.x > Screen.width || p.y > Screen.height) {
+							throw new ArgumentException(ruta + " está fuera de la pantalla, en " + new Vector2(p.x, p.y));
+						}
 						return new Vector2(p.x, p.y);
 					}
 				}
@@ -275,7 +278,7 @@ namespace Anfitrion {
 			if (render != null && render.sharedMaterial != null) {
 				partes.Add("color=" + render.sharedMaterial.color);
 				if (render.sharedMaterial.mainTexture != null) {
-					partes.Add("textura=" + render.sharedMaterial.mainTexture.name);
+					partes.Add("textura=" + (render.sharedMaterial.mainTexture.name != string.Empty ? render.sharedMaterial.mainTexture.name : "si"));
 				}
 			}
 			BoxCollider caja = go.GetComponent<BoxCollider>();
@@ -289,6 +292,10 @@ namespace Anfitrion {
 			Light luz = go.GetComponent<Light>();
 			if (luz != null) {
 				partes.Add("luz=" + (luz.enabled ? "si" : "no") + " " + luz.intensity.ToString("F2", invariante));
+			}
+			Animator animador = go.GetComponent<Animator>();
+			if (animador != null) {
+				partes.Add("animador=" + string.Join(",", new[] { "Fin", "esconderMano" }.Where(animador.GetBool)));
 			}
 			ParticleSystem particulas = go.GetComponent<ParticleSystem>();
 			if (particulas != null) {

@@ -1,6 +1,7 @@
 using System;
 using Holoville.HOTween;
 using TouchScript.Gestures;
+using TouchScript.Gestures.Simple;
 using UnityEngine;
 
 namespace Anfitrion {
@@ -47,6 +48,12 @@ namespace Anfitrion {
 				break;
 			case "2-home":
 				Home();
+				break;
+			case "98-0-pares-iPad":
+				Padres("FotoFamiliaRecibidor");
+				break;
+			case "98-1-pares-iPhone":
+				Padres("FotoFamiliaSofa");
 				break;
 			case "99-config":
 				Config();
@@ -149,6 +156,55 @@ namespace Anfitrion {
 			instruccionesMasApps.transform.localScale = Vector3.zero;
 			control.infoMasAppsInstrucciones = instruccionesMasApps.transform;
 			control.infoMasAppsLiteralInstrucciones = instruccionesMasApps.Texto("LiteralInstrucciones");
+		}
+
+		/// <summary>
+		/// La página para padres: cabecera fija con el botón de home y un contenido largo que se
+		/// desplaza en vertical, con sus textos y sus ocho botones.
+		/// </summary>
+		static void Padres(string foto) {
+			Piezas.Gestor();
+			Camera camara = Piezas.CamaraMenu();
+			ControlFadeInOut fundido = Piezas.Fundido();
+
+			GameObject cabecera = Piezas.Objeto("Cabecera", null, 0, 452, -20);
+			cabecera.AddComponent<ZoomRelativoAnchoConAjusteVerticalSuperior>().altoReferenciaPantallaCompletaSegunLaCamara = 1024;
+			cabecera.AddComponent<PadresTextosCabecera>().literalTitulo = cabecera.Texto("LiteralTitulo");
+			GameObject home = cabecera.BotonTap("Home", -320, 0, 100, 100);
+			home.AddComponent<PosicionRelativaAncho>();
+			ControlMenuIrHome irHome = cabecera.AddComponent<ControlMenuIrHome>();
+			irHome.controlFadeInOut = fundido;
+			irHome.home = home;
+
+			// 2600 de contenido bajo el borde superior de la pantalla
+			GameObject pagina = Piezas.Objeto("Pagina");
+			BoxCollider caja = pagina.AddComponent<BoxCollider>();
+			caja.size = new Vector3(768, 2600, 1);
+			caja.center = new Vector3(0, 512 - 1300, 0);
+			pagina.AddComponent<SimplePanGesture>();
+			pagina.AddComponent<FlickGesture>();
+			PaginacionResponsivePaginaPadres paginacion = pagina.AddComponent<PaginacionResponsivePaginaPadres>();
+			paginacion.altoReferenciaPantallaCompletaSegunLaCamara = 1024;
+			paginacion.altoReferenciaContenidoSegunLaCamara = 2600;
+			paginacion.camaraContenido = camara;
+			pagina.Plano(foto, 0, 250).AddComponent<ZoomRelativoAncho>();
+
+			PadresTextosContenido textos = pagina.AddComponent<PadresTextosContenido>();
+			float y = -600;
+			foreach (System.Reflection.FieldInfo campo in typeof(PadresTextosContenido).GetFields()) {
+				campo.SetValue(textos, pagina.Texto(char.ToUpper(campo.Name[0]) + campo.Name.Substring(1), 0, y));
+				y -= 70;
+			}
+
+			// Los ocho botones en dos columnas, a la vista al abrir
+			PadresBotonesContenido botones = pagina.AddComponent<PadresBotonesContenido>();
+			int indice = 0;
+			foreach (System.Reflection.FieldInfo campo in typeof(PadresBotonesContenido).GetFields()) {
+				GameObject boton = pagina.Boton(char.ToUpper(campo.Name[0]) + campo.Name.Substring(1), indice % 2 == 0 ? -190 : 190, -100 - 110 * (indice / 2), 300, 90, typeof(TapGesture), typeof(PressGesture), typeof(ReleaseGesture));
+				boton.AddComponent<BotonComportamientoPressReleaseTap>();
+				campo.SetValue(botones, boton);
+				indice++;
+			}
 		}
 
 		static void Config() {

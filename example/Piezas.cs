@@ -14,7 +14,7 @@ namespace Anfitrion {
 		public static GameObject Objeto(string nombre, Transform padre = null, float x = 0, float y = 0, float z = 0) {
 			GameObject go = new GameObject(nombre);
 			if (padre != null) {
-				go.transform.parent = padre;
+				go.transform.SetParent(padre, false);
 				go.layer = padre.gameObject.layer;
 			}
 			go.transform.localPosition = new Vector3(x, y, z);

@@ -51,7 +51,7 @@ public class PadresBotonesContenido : MonoBehaviour
 
 		if (tapGesture.gameObject == botonDallelor)
 		{
-			Application.OpenURL(Idioma.Texto("PadresBotonesContenido-UrlDallelor"));
+			Application.OpenURL(Idioma.Texto("PadresBotonesContenido-UrlGardenlab"));
 		}
 
 		if (tapGesture.gameObject == botonTwitter)

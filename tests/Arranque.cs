@@ -6,7 +6,7 @@ using Xunit;
 public class Arranque : PruebaMotor {
 
 	void Arrancar(string escena = null) {
-		Programa.Arrancar(carpeta, SystemLanguage.English, 768, 1024, 132, escena);
+		ArrancarJuego(escena);
 	}
 
 	static GestorPartida Gestor() {

@@ -30,6 +30,14 @@ public abstract class PruebaMotor : IDisposable {
 		BugoSDK.BugoHelper.FijarPremiumSoloPruebas(false);
 	}
 
+	/// <summary>
+	/// Arranca el anfitrión como un proceso nuevo: también los textos se leen otra vez.
+	/// </summary>
+	protected void ArrancarJuego(string escena = null, SystemLanguage idioma = SystemLanguage.English, int ancho = 768, int alto = 1024, float dpi = 132) {
+		Anfitrion.Programa.Arrancar(carpeta, idioma, ancho, alto, dpi, escena);
+		Idioma.ForzarSystemLanguageActual("");
+	}
+
 	protected string Salida { get { return salida.ToString(); } }
 
 	protected static GestorPartida CrearGestorPartida(int escenarioForzado = 0) {

@@ -59,7 +59,7 @@ public class Toques : PruebaMotor {
 
 	[Fact]
 	public void LaPulsacionLargaDeConfigPideSusTresSegundos() {
-		Programa.Arrancar(carpeta, SystemLanguage.English, 768, 1024, 132, "2-home");
+		ArrancarJuego("2-home");
 		Motor.Esperar(1);
 		Ordenes.Ejecutar("tocar /SaltarAnimacionHome");
 		Motor.Esperar(0.5f);

@@ -8,8 +8,6 @@ using System.Threading.Tasks;
 namespace UnityEngine {
 
 	public sealed class WWW {
-		static readonly HttpClient cliente = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
-
 		Task<Tuple<byte[], string>> tarea;
 
 		public WWW(string url) {
@@ -33,6 +31,7 @@ namespace UnityEngine {
 
 		static async Task<Tuple<byte[], string>> Descargar(string url) {
 			try {
+				using (HttpClient cliente = new HttpClient { Timeout = TimeSpan.FromSeconds(10) })
 				using (HttpResponseMessage respuesta = await cliente.GetAsync(url)) {
 					byte[] datos = await respuesta.Content.ReadAsByteArrayAsync();
 					if (!respuesta.IsSuccessStatusCode) {
