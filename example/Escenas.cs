@@ -49,6 +49,18 @@ namespace Anfitrion {
 			case "2-home":
 				Home();
 				break;
+			case "3-Recibidor (ir demo)":
+				RecibidorDemo();
+				break;
+			case "3-distribuidor_tipo_juego":
+				DistribuidorTipoJuego();
+				break;
+			case "4-seleccion_escenario":
+				SeleccionEscenario();
+				break;
+			case "4-Recibidor (seleccion escenario y tipo juego)":
+				Recibidor();
+				break;
 			case "98-0-pares-iPad":
 				Padres("FotoFamiliaRecibidor");
 				break;

@@ -46,6 +46,9 @@ public class Idioma : MonoBehaviour {
 			textos.Add("ControlMenuHome-ForParentsTitulo", "per a pares");
 			textos.Add("ControlMenuHome-ForParentsInstrucciones", "prem aquest botó\ndurant 3 segons");
 			textos.Add("ControlMenuHome-InfoMasAppsInstrucciones", "prem aquest botó\ndurant 3 segons");
+			// ControlMenuDistribuidorTipoJuego
+			textos.Add("DESMONTAR", "desmuntar");
+			textos.Add("MONTAR", "muntar");
 			// PantallaPadres -> plantillaPadresTextosCabecera + plantillaPadresTextosContenido + plantillaPadresBotonesContenido
 			textos.Add("PadresTextosCabecera-Titulo", "Per a pares");
 			textos.Add("PadresTextosContenido-ComTitulo", "Com s’hi\njuga?");
@@ -87,6 +90,9 @@ public class Idioma : MonoBehaviour {
 			textos.Add("ControlMenuHome-ForParentsTitulo", "para padres");
 			textos.Add("ControlMenuHome-ForParentsInstrucciones", "presiona este botón\ndurante 3 segundos");
 			textos.Add("ControlMenuHome-InfoMasAppsInstrucciones", "presiona este botón\ndurante 3 segundos");
+			// ControlMenuDistribuidorTipoJuego
+			textos.Add("DESMONTAR", "desmontar");
+			textos.Add("MONTAR", "montar");
 			// PantallaPadres -> plantillaPadresTextosCabecera + plantillaPadresTextosContenido + plantillaPadresBotonesContenido
 			textos.Add("PadresTextosCabecera-Titulo", "Para padres");
 			textos.Add("PadresTextosContenido-ComTitulo", "¿Cómo se\njuega?");
@@ -124,6 +130,9 @@ public class Idioma : MonoBehaviour {
 			textos.Add("ControlMenuHome-ForParentsTitulo", "for parents");
 			textos.Add("ControlMenuHome-ForParentsInstrucciones", "press this button\nfor 3 seconds");
 			textos.Add("ControlMenuHome-InfoMasAppsInstrucciones", "press this button\nfor 3 seconds");
+			// ControlMenuDistribuidorTipoJuego
+			textos.Add("DESMONTAR", "take apart");
+			textos.Add("MONTAR", "build");
 			// PantallaPadres -> plantillaPadresTextosCabecera + plantillaPadresTextosContenido + plantillaPadresBotonesContenido
 			textos.Add("PadresTextosCabecera-Titulo", "For parents");
 			textos.Add("PadresTextosContenido-ComTitulo", "How do you\nplay?");
