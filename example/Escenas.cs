@@ -61,6 +61,12 @@ namespace Anfitrion {
 			case "4-Recibidor (seleccion escenario y tipo juego)":
 				Recibidor();
 				break;
+			case "5-0-seleccion_monstruo-desmontar":
+				SeleccionMonstruo();
+				break;
+			case "5-1-seleccion_monstruo-montar":
+				SeleccionMonstruoUsuario();
+				break;
 			case "98-0-pares-iPad":
 				Padres("FotoFamiliaRecibidor");
 				break;

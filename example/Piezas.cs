@@ -115,6 +115,7 @@ namespace Anfitrion {
 			tira.AddComponent<SimplePanGesture>();
 			tira.AddComponent<FlickGesture>();
 			PaginacionFondoPaginas paginas = tira.AddComponent<PaginacionFondoPaginas>();
+			paginas.numPaginas = maxPaginas;
 			GameObject puntos = padre.Hijo("NumPagina", 0, -470, -10);
 			PaginacionNumPagina numPagina = puntos.AddComponent<PaginacionNumPagina>();
 			numPagina.paginacionFondoPaginas = paginas;
