@@ -6,7 +6,8 @@ namespace Anfitrion {
 
 	/// <summary>
 	/// El reproductor: fija la pantalla, el idioma y la carpeta de datos, carga la primera escena
-	/// (o la que se nombre, como el botón de jugar del editor) y lee órdenes, una por línea.
+	/// (o la que se nombre, como el botón de jugar del editor) y lee órdenes, una por línea. Con
+	/// --ejemplos arranca las escenas de ejemplo de TouchScript.
 	/// </summary>
 	public static class Programa {
 
@@ -16,6 +17,7 @@ namespace Anfitrion {
 			int ancho = 768, alto = 1024;
 			float dpi = 132;
 			string escena = null;
+			bool ejemplos = false;
 
 			for (int i = 0; i < argumentos.Length; i++) {
 				switch (argumentos[i]) {
@@ -30,6 +32,9 @@ namespace Anfitrion {
 					ancho = int.Parse(medidas[0]);
 					alto = int.Parse(medidas[1]);
 					break;
+				case "--ejemplos":
+					ejemplos = true;
+					break;
 				case "--dpi":
 					dpi = float.Parse(argumentos[++i], System.Globalization.CultureInfo.InvariantCulture);
 					break;
@@ -39,7 +44,7 @@ namespace Anfitrion {
 				}
 			}
 
-			Arrancar(carpetaDatos, idioma, ancho, alto, dpi, escena);
+			Arrancar(carpetaDatos, idioma, ancho, alto, dpi, escena, ejemplos);
 			string linea;
 			while ((linea = Console.ReadLine()) != null) {
 				Console.WriteLine("> " + linea);
@@ -54,11 +59,15 @@ namespace Anfitrion {
 		/// <summary>
 		/// Deja el motor listo con las escenas del juego y carga la primera, o la nombrada.
 		/// </summary>
-		public static void Arrancar(string carpetaDatos, SystemLanguage idioma, int ancho, int alto, float dpi, string escena = null) {
+		public static void Arrancar(string carpetaDatos, SystemLanguage idioma, int ancho, int alto, float dpi, string escena = null, bool ejemplos = false) {
 			Motor.Reiniciar();
 			Motor.DefinirAplicacion(carpetaDatos, idioma);
 			Motor.DefinirPantalla(ancho, alto, dpi);
-			Escenas.DefinirJuego();
+			if (ejemplos) {
+				Escenas.DefinirEjemplos();
+			} else {
+				Escenas.DefinirJuego();
+			}
 			Motor.CargarEscena(escena ?? Motor.Escenas[0]);
 		}
 	}

@@ -78,7 +78,10 @@ namespace UnityEngine {
 			for (Type t = origen.GetType(); t != typeof(Component) && t != null; t = t.BaseType) {
 				bool delMotor = t.Assembly == typeof(Object).Assembly;
 				foreach (FieldInfo campo in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
-					if (campo.IsNotSerialized || campo.IsInitOnly || typeof(Delegate).IsAssignableFrom(campo.FieldType)) {
+#pragma warning disable SYSLIB0050
+					bool noSerializado = campo.IsNotSerialized;
+#pragma warning restore SYSLIB0050
+					if (noSerializado || campo.IsInitOnly || typeof(Delegate).IsAssignableFrom(campo.FieldType)) {
 						continue;
 					}
 					if (!delMotor && !campo.IsPublic && campo.GetCustomAttribute<SerializeField>() == null) {

@@ -128,6 +128,15 @@ namespace UnityEngine {
 		/// Olvida todo: objetos, escenas, recursos, tiempo y el estado de los sustitutos.
 		/// </summary>
 		public static void Reiniciar() {
+			// Lo que quede de antes es como de otro proceso: ya no existe
+			foreach (GameObject raiz in raices.ToArray()) {
+				foreach (Component c in raiz.GetComponentsEnJerarquia()) {
+					c.destruido = true;
+				}
+				foreach (GameObject go in raiz.GetObjetosEnJerarquia()) {
+					go.destruido = true;
+				}
+			}
 			raices.Clear();
 			comportamientos.Clear();
 			corrutinas.Clear();
