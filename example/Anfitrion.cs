@@ -194,14 +194,19 @@ namespace Anfitrion {
 
 		/// <summary>
 		/// Lleva el dedo en pasos de 8 píxeles, un frame cada uno, y lo deja quieto antes de soltar.
+		/// El primer paso, de 32, ya pasa el umbral de un arrastre, así que los gestos lo ven entero.
 		/// </summary>
 		public static void Arrastrar(Vector2 desde, Vector2 hasta) {
 			int dedo = TouchManager.Instance.PonerDedo(desde);
 			Motor.Frame();
-			int pasos = Math.Max(1, (int)Math.Ceiling(Vector2.Distance(desde, hasta) / 8));
-			for (int i = 1; i <= pasos; i++) {
-				TouchManager.Instance.MoverDedo(dedo, desde + (hasta - desde) * ((float)i / pasos));
+			float distancia = Vector2.Distance(desde, hasta);
+			Vector2 direccion = distancia > 0 ? (hasta - desde) / distancia : Vector2.zero;
+			for (float recorrido = Math.Min(32, distancia); ; recorrido = Math.Min(recorrido + 8, distancia)) {
+				TouchManager.Instance.MoverDedo(dedo, desde + direccion * recorrido);
 				Motor.Frame();
+				if (recorrido >= distancia) {
+					break;
+				}
 			}
 			Frames(12);
 			TouchManager.Instance.LevantarDedo(dedo);

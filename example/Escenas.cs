@@ -67,6 +67,11 @@ namespace Anfitrion {
 			case "5-1-seleccion_monstruo-montar":
 				SeleccionMonstruoUsuario();
 				break;
+			case "6-0-Habitacion":
+			case "6-1-Cocina":
+			case "6-2-Comedor":
+				Sala(escena[2] - '0', escena.Substring(4));
+				break;
 			case "98-0-pares-iPad":
 				Padres("FotoFamiliaRecibidor");
 				break;

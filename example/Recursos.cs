@@ -45,6 +45,7 @@ namespace Anfitrion {
 					Motor.DefinirRecurso("MonstruosUsuario/Sombras/" + sala + "/" + nombre, () => Modelo(null, nombre, 9));
 				}
 			}
+			RecursosSala.Definir();
 		}
 
 		static Material Material(string nombre) {

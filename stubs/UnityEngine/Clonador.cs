@@ -59,7 +59,7 @@ namespace UnityEngine {
 				if (c is Transform || c.destruido) {
 					continue;
 				}
-				Component nuevo = (Component)Activator.CreateInstance(c.GetType(), true);
+				Component nuevo = GameObject.Crear(c.GetType());
 				nuevo.propietario = copia;
 				copia.componentes.Add(nuevo);
 				mapa[c] = nuevo;

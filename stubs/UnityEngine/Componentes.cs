@@ -284,7 +284,7 @@ namespace UnityEngine {
 
 		public void Play() {
 			inicio = Motor.tiempo;
-			Console.WriteLine("[sonido] " + Motor.Ruta(gameObject) + (clip != null ? " (" + clip.name + ")" : string.Empty));
+			Console.WriteLine("[sonido] " + Motor.Ruta(gameObject) + (clip != null ? " (" + clip.name + ")" : string.Empty) + (AudioListener.volume <= 0 ? " [sin volumen]" : string.Empty));
 		}
 
 		public void Stop() { inicio = -1; }
