@@ -133,7 +133,9 @@ namespace Anfitrion {
 				datos.zonaDinamicaAbierta = Zonas[sala][0].nombre;
 			}
 
+			// El tablero y lo montado, en la capa del puzzle
 			GameObject sombras = puzzle.Hijo("Sombras", PosicionSombras.x, PosicionSombras.y);
+			sombras.layer = 9;
 			GameObject sombrasOk = sombras.Hijo("SombrasOk");
 			sombras.Hijo("SombrasKo");
 			Recursos.Modelo(sombras.transform, "Foco_luz_1", 9).AddComponent<MeshRenderer>();
@@ -141,6 +143,7 @@ namespace Anfitrion {
 			GameObject objetos = puzzle.Hijo("Objetos");
 			GameObject escenario3D = objetos.Hijo("ObjetosEscenario3D", PosicionObjetosEscenario3D.x, PosicionObjetosEscenario3D.y);
 			GameObject ok = objetos.Hijo("ObjetosOk", PosicionSombras.x, PosicionSombras.y);
+			ok.layer = 9;
 			ok.Hijo("ZonaMovimientoObjetos").Inactivo();
 			Vector3 origen = PosicionZonaObjetos + PosicionObjetosEscenario3D;
 			foreach (string contenedor in new[] { "_ObjetosCajones", "_ObjetosPuertas", "_ObjetosCojines" }) {

@@ -1,0 +1,99 @@
+using System.Collections.Generic;
+using System.IO;
+using Anfitrion;
+using UnityEngine;
+using Xunit;
+
+public class Montar : PruebaMotor {
+	const string P = "/ZonaObjetos/Puzzle/Objetos/ObjetosEscenario3D/";
+	const string O = "/ZonaObjetos/Puzzle/Objetos/ObjetosOk/";
+
+	/// <summary>
+	/// Del recibidor a montar en la habitación, y de la lista al monstruo nuevo o al de ese botón.
+	/// </summary>
+	void AbrirMonstruo(string boton) {
+		ArrancarJuego("4-Recibidor (seleccion escenario y tipo juego)");
+		Motor.Esperar(1);
+		Ordenes.Ejecutar("tocar /Menu/IrMontarHabitacion");
+		Motor.Esperar(1.5f);
+		Ordenes.Ejecutar("tocar /Menu/FondoPaginas/" + boton);
+		Motor.Esperar(1.5f);
+		Assert.Equal("6-0-Habitacion", Application.loadedLevelName);
+	}
+
+	List<GestorPartida.PiezasMonstruoUsuario> MonstruosGuardados() {
+		GestorPartida gestor = GameObject.Find("/GestorPartida").GetComponent<GestorPartida>();
+		gestor.RecuperarMonstruosUsuarioEscenarioSel();
+		return gestor.MonstruosUsuarioEscenarioSel();
+	}
+
+	[Fact]
+	public void UnMonstruoNuevoSeMontaSeGuardaAlVolverYSeVuelveAAbrirComoSeDejo() {
+		AbrirMonstruo("NuevoMonstruo");
+		Assert.Equal(1, GestorPartida.tipoJuegoSel);
+		Assert.False(GameObject.Find("/Menu/MenuEnergia") != null);
+
+		Ordenes.Ejecutar("arrastrar " + P + "taza 260 300");
+		Motor.Esperar(2);
+		// Mientras se sujeta una pieza las demás de la sala se esconden; la copia que queda vuelve a crecer
+		int dedo = TouchScript.TouchManager.Instance.PonerDedo(Ordenes.PuntoDe(P + "libro"));
+		Motor.Esperar(0.6f);
+		Assert.Equal(Vector3.zero, GameObject.Find(P + "pelota").transform.localScale);
+		TouchScript.TouchManager.Instance.MoverDedo(dedo, new Vector2(330, 260));
+		Motor.Frame();
+		TouchScript.TouchManager.Instance.LevantarDedo(dedo);
+		Motor.Esperar(2);
+		Assert.Equal(Vector3.one, GameObject.Find(P + "pelota").transform.localScale);
+		Assert.Equal(Vector3.one, GameObject.Find(P + "taza").transform.localScale);
+
+		// Lejos del monstruo, la pieza se tira
+		Ordenes.Ejecutar("arrastrar " + P + "zapato 700 900");
+		Motor.Esperar(2);
+		Assert.Null(GameObject.Find(O + "zapato"));
+		Vector3 taza = GameObject.Find(O + "taza").transform.localPosition;
+
+		Ordenes.Ejecutar("tocar /Menu/Atras");
+		Motor.Esperar(1.5f);
+		Assert.Equal("5-1-seleccion_monstruo-montar", Application.loadedLevelName);
+		Assert.True(File.Exists(Path.Combine(carpeta, "MonstruosUsuario-Habitacion.xml")));
+		List<GestorPartida.PiezasMonstruoUsuario> monstruos = MonstruosGuardados();
+		Assert.Single(monstruos);
+		Assert.Equal(new[] { "taza", "libro" }, monstruos[0].listaPiezasMonstruoUsuario.ConvertAll(p => p.name));
+
+		// Abierto otra vez, sus piezas vuelven donde estaban; una movida se guarda en su sitio
+		Ordenes.Ejecutar("tocar /Menu/FondoPaginas/Monstruo1");
+		Motor.Esperar(1.5f);
+		Assert.Equal(0, GestorPartida.indiceMonstruoUsuarioSel);
+		Transform cargada = GameObject.Find(O + "taza").transform;
+		Assert.Equal(taza, cargada.localPosition);
+		Assert.Equal(9, cargada.gameObject.layer);
+		Ordenes.Ejecutar("arrastrar " + O + "taza 240 340");
+		Vector3 movida = cargada.localPosition;
+		Assert.NotEqual(taza, movida);
+		Motor.Esperar(1.5f);
+		Ordenes.Ejecutar("tocar /Menu/Atras");
+		Motor.Esperar(1.5f);
+		monstruos = MonstruosGuardados();
+		Assert.Single(monstruos);
+		Assert.Equal(movida, monstruos[0].listaPiezasMonstruoUsuario.Find(p => p.name == "taza").localPosition);
+	}
+
+	[Fact]
+	public void ElBotonXmlEnseñaElMonstruoYOtroToqueLoOculta() {
+		AbrirMonstruo("NuevoMonstruo");
+		Ordenes.Ejecutar("arrastrar " + P + "taza 260 300");
+		Motor.Esperar(2);
+		Ordenes.Ejecutar("tocar /Menu/ObtenerXML");
+		Assert.Contains("<name>taza</name>", Salida);
+		Ordenes.Ejecutar("tocar /Menu/ObtenerXML");
+		int antes = Salida.Length;
+		Motor.Frame();
+		Ordenes.Ejecutar("arrastrar " + P + "libro 330 260");
+		Assert.DoesNotContain("[gui]", Salida.Substring(antes));
+
+		// Al desmontar no está
+		ArrancarJuego("6-0-Habitacion");
+		Motor.Esperar(1);
+		Assert.Null(GameObject.Find("/Menu/ObtenerXML"));
+	}
+}
