@@ -157,7 +157,7 @@ namespace Anfitrion {
 				GameObject zona = zonas.Hijo(z.nombre, z.posicion.x, z.posicion.y, z.posicion.z);
 				zona.transform.localRotation = Quaternion.Euler(z.giro);
 				zona.AddComponent<MeshRenderer>();
-				zona.AddComponent<BoxCollider>().size = z.nombre.EndsWith("-OnOff") ? new Vector3(0.15f, 0.15f, 0.1f) : new Vector3(0.4f, 0.25f, 0.4f);
+				zona.AddComponent<BoxCollider>().size = z.nombre.EndsWith("-OnOff") ? new Vector3(0.15f, 0.15f, 0.1f) : new Vector3(0.3f, 0.2f, 0.1f);
 			}
 			PonerCapa(zonas, CapaZonas);
 
