@@ -90,11 +90,20 @@ namespace Anfitrion {
 
 		// ---------------------------------------------------
 
-		static void Intro() {
+		/// <summary>
+		/// Lo que lleva toda pantalla de menú: su copia de GestorPartida, la cámara, el fundido y
+		/// la raíz "Menu".
+		/// </summary>
+		static GameObject Menu(out ControlFadeInOut fundido) {
 			Piezas.Gestor();
 			Piezas.CamaraMenu();
-			ControlFadeInOut fundido = Piezas.Fundido();
-			GameObject menu = Piezas.Objeto("Menu");
+			fundido = Piezas.Fundido();
+			return Piezas.Objeto("Menu");
+		}
+
+		static void Intro() {
+			ControlFadeInOut fundido;
+			GameObject menu = Menu(out fundido);
 			ControlMenuIntro intro = menu.AddComponent<ControlMenuIntro>();
 			intro.controlFadeInOut = fundido;
 			intro.saltarIntro = menu.BotonTap("SaltarIntro", 0, 0, 768, 1024);

@@ -22,10 +22,8 @@ namespace Anfitrion {
 		}
 
 		static void DistribuidorTipoJuego() {
-			Piezas.Gestor();
-			Piezas.CamaraMenu();
-			ControlFadeInOut fundido = Piezas.Fundido();
-			GameObject menu = Piezas.Objeto("Menu");
+			ControlFadeInOut fundido;
+			GameObject menu = Menu(out fundido);
 			ControlMenuDistribuidorTipoJuego control = menu.AddComponent<ControlMenuDistribuidorTipoJuego>();
 			control.controlFadeInOut = fundido;
 			control.home = menu.BotonTap("Home", -320, 450, 100, 100);
@@ -36,10 +34,8 @@ namespace Anfitrion {
 		}
 
 		static void SeleccionEscenario() {
-			Piezas.Gestor();
-			Piezas.CamaraMenu();
-			ControlFadeInOut fundido = Piezas.Fundido();
-			GameObject menu = Piezas.Objeto("Menu");
+			ControlFadeInOut fundido;
+			GameObject menu = Menu(out fundido);
 			ControlMenuSeleccionEscenario control = menu.AddComponent<ControlMenuSeleccionEscenario>();
 			control.controlFadeInOut = fundido;
 			control.atras = menu.BotonTap("Atras", -320, 450, 100, 100);

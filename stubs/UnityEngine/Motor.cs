@@ -433,7 +433,11 @@ namespace UnityEngine {
 					g.destruido = true;
 				}
 			} else {
-				Component c = (Component)objeto;
+				Component c = objeto as Component;
+				if (c == null) {
+					objeto.destruido = true;
+					return;
+				}
 				if (c is Transform) {
 					return;
 				}
