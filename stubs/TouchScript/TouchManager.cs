@@ -44,8 +44,6 @@ namespace TouchScript {
 
 		public event EventHandler<TouchEventArgs> TouchesBegan;
 
-		public IList<TouchPoint> ActiveTouches { get { return toques.AsReadOnly(); } }
-
 		// ---------------------------------------------------
 		// Lo que hace el dedo (el anfitrión)
 

@@ -228,11 +228,6 @@ namespace UnityEngine {
 	}
 
 	public class Texture : Object {
-		internal int ancho;
-		internal int alto;
-
-		public int width { get { return ancho; } }
-		public int height { get { return alto; } }
 	}
 
 	/// <summary>
@@ -241,10 +236,7 @@ namespace UnityEngine {
 	public sealed class Texture2D : Texture {
 		internal byte[] datos = new byte[0];
 
-		public Texture2D(int ancho, int alto) {
-			this.ancho = ancho;
-			this.alto = alto;
-		}
+		public Texture2D(int ancho, int alto) { }
 
 		public void SetPixel(int x, int y, Color color) { }
 

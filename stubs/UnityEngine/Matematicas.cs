@@ -51,9 +51,7 @@ namespace UnityEngine {
 		public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
 		public static Vector3 one { get { return new Vector3(1, 1, 1); } }
 		public static Vector3 up { get { return new Vector3(0, 1, 0); } }
-		public static Vector3 down { get { return new Vector3(0, -1, 0); } }
 		public static Vector3 right { get { return new Vector3(1, 0, 0); } }
-		public static Vector3 left { get { return new Vector3(-1, 0, 0); } }
 		public static Vector3 forward { get { return new Vector3(0, 0, 1); } }
 		public static Vector3 back { get { return new Vector3(0, 0, -1); } }
 
@@ -220,25 +218,6 @@ namespace UnityEngine {
 			return Normalizar(new Quaternion(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t, a.w + (b.w - a.w) * t));
 		}
 
-		public static Quaternion Slerp(Quaternion a, Quaternion b, float t) {
-			t = Mathf.Clamp01(t);
-			a = Normalizar(a);
-			b = Normalizar(b);
-			float d = Dot(a, b);
-			if (d < 0) {
-				b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
-				d = -d;
-			}
-			if (d > 0.9995f) {
-				return Lerp(a, b, t);
-			}
-			double angulo = Math.Acos(d);
-			double sa = Math.Sin(angulo);
-			float fa = (float)(Math.Sin((1 - t) * angulo) / sa);
-			float fb = (float)(Math.Sin(t * angulo) / sa);
-			return new Quaternion(a.x * fa + b.x * fb, a.y * fa + b.y * fb, a.z * fa + b.z * fb, a.w * fa + b.w * fb);
-		}
-
 		/// <summary>
 		/// La rotación cuyo eje z mira hacia 'adelante' y cuyo eje y se acerca a 'arriba'.
 		/// </summary>
@@ -311,11 +290,8 @@ namespace UnityEngine {
 		public static float Floor(float f) { return (float)Math.Floor(f); }
 		public static int FloorToInt(float f) { return (int)Math.Floor(f); }
 		public static int RoundToInt(float f) { return (int)Math.Round(f, MidpointRounding.ToEven); }
-		public static float Sin(float f) { return (float)Math.Sin(f); }
-		public static float Cos(float f) { return (float)Math.Cos(f); }
 		public static float Clamp(float v, float min, float max) { return v < min ? min : (v > max ? max : v); }
 		public static float Clamp01(float v) { return Clamp(v, 0, 1); }
-		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
 	}
 
 	public struct Color {

@@ -122,8 +122,6 @@ namespace UnityEngine {
 			ProcesarCargaPendiente();
 		}
 
-		public static string EscenaPendiente { get { return escenaPendiente; } }
-
 		/// <summary>
 		/// Olvida todo: objetos, escenas, recursos, tiempo y el estado de los sustitutos.
 		/// </summary>

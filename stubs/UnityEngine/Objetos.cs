@@ -314,10 +314,6 @@ namespace UnityEngine {
 		public void StopCoroutine(string nombreMetodo) {
 			Motor.PararCorrutinas(this, nombreMetodo);
 		}
-
-		public void StopAllCoroutines() {
-			Motor.PararCorrutinas(this, null);
-		}
 	}
 
 	/// <summary>

@@ -14,7 +14,6 @@ namespace UnityEngine {
 		public static float unscaledDeltaTime { get { return Motor.PasoFrame; } }
 		public static float time { get { return (float)Motor.tiempo; } }
 		public static float realtimeSinceStartup { get { return (float)Motor.tiempoReal; } }
-		public static int frameCount { get { return Motor.numFrame; } }
 	}
 
 	public static class Screen {
@@ -110,8 +109,6 @@ namespace UnityEngine {
 		public static void SetString(string clave, string valor) {
 			Valores[clave] = valor;
 		}
-
-		public static bool HasKey(string clave) { return Valores.ContainsKey(clave); }
 
 		public static void Save() {
 			if (valores == null) {
