@@ -72,10 +72,10 @@ namespace UnityEngine {
 
 		/// <summary>
 		/// Los campos que Unity serializa: de los tipos del motor todos; de los scripts los públicos
-		/// y los [SerializeField]. Nunca los [NonSerialized] ni los eventos.
+		/// y los [SerializeField]. Nunca los [NonSerialized], los de solo lectura ni los eventos.
 		/// </summary>
-		static void CopiarCampos(Object origen, Object destino, Dictionary<Object, Object> mapa) {
-			for (Type t = origen.GetType(); t != typeof(Component) && t != null; t = t.BaseType) {
+		internal static IEnumerable<FieldInfo> CamposSerializados(Type tipo) {
+			for (Type t = tipo; t != typeof(Component) && t != null; t = t.BaseType) {
 				bool delMotor = t.Assembly == typeof(Object).Assembly;
 				foreach (FieldInfo campo in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
 #pragma warning disable SYSLIB0050
@@ -84,11 +84,16 @@ namespace UnityEngine {
 					if (noSerializado || campo.IsInitOnly || typeof(Delegate).IsAssignableFrom(campo.FieldType)) {
 						continue;
 					}
-					if (!delMotor && !campo.IsPublic && campo.GetCustomAttribute<SerializeField>() == null) {
-						continue;
+					if (delMotor || campo.IsPublic || campo.GetCustomAttribute<SerializeField>() != null) {
+						yield return campo;
 					}
-					campo.SetValue(destino, Reasignar(campo.GetValue(origen), mapa));
 				}
+			}
+		}
+
+		static void CopiarCampos(Object origen, Object destino, Dictionary<Object, Object> mapa) {
+			foreach (FieldInfo campo in CamposSerializados(origen.GetType())) {
+				campo.SetValue(destino, Reasignar(campo.GetValue(origen), mapa));
 			}
 		}
 

@@ -138,24 +138,17 @@ namespace UnityEngine {
 		/// </summary>
 		internal static Component Crear(Type tipo) {
 			Component c = (Component)Activator.CreateInstance(tipo, true);
-			if (tipo.Assembly != typeof(Object).Assembly) {
-				for (Type t = tipo; t != typeof(MonoBehaviour) && t != null; t = t.BaseType) {
-					foreach (FieldInfo campo in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
-#pragma warning disable SYSLIB0050
-						bool serializado = (campo.IsPublic || campo.GetCustomAttribute<SerializeField>() != null) && !campo.IsNotSerialized && !campo.IsInitOnly;
-#pragma warning restore SYSLIB0050
-						if (!serializado || campo.GetValue(c) != null) {
-							continue;
-						}
-						Type f = campo.FieldType;
-						if (f.IsArray) {
-							campo.SetValue(c, Array.CreateInstance(f.GetElementType(), 0));
-						} else if (f == typeof(string)) {
-							campo.SetValue(c, string.Empty);
-						} else if (f.IsGenericType && f.GetGenericTypeDefinition() == typeof(List<>)) {
-							campo.SetValue(c, Activator.CreateInstance(f));
-						}
-					}
+			foreach (FieldInfo campo in Clonador.CamposSerializados(tipo)) {
+				if (campo.GetValue(c) != null) {
+					continue;
+				}
+				Type f = campo.FieldType;
+				if (f.IsArray) {
+					campo.SetValue(c, Array.CreateInstance(f.GetElementType(), 0));
+				} else if (f == typeof(string)) {
+					campo.SetValue(c, string.Empty);
+				} else if (f.IsGenericType && f.GetGenericTypeDefinition() == typeof(List<>)) {
+					campo.SetValue(c, Activator.CreateInstance(f));
 				}
 			}
 			return c;
