@@ -39,6 +39,8 @@ namespace TouchScript.Gestures {
 		[NonSerialized] Vector2 posicion;
 		[NonSerialized] Vector2 posicionPrevia;
 		[NonSerialized] internal Camera camara;
+		[NonSerialized] float inicioToques;
+		[NonSerialized] Vector2 origenToques;
 
 		public event EventHandler<GestureStateChangeEventArgs> StateChanged;
 
@@ -62,6 +64,16 @@ namespace TouchScript.Gestures {
 		}
 
 		protected static float Tiempo { get { return Time.realtimeSinceStartup; } }
+
+		/// <summary>
+		/// Segundos desde que empezó el primer toque de los activos.
+		/// </summary>
+		protected float TiempoTocando { get { return Tiempo - inicioToques; } }
+
+		/// <summary>
+		/// Cuánto se ha movido el centro de los toques desde que empezó el primero, en centímetros.
+		/// </summary>
+		protected float Recorrido { get { return Vector2.Distance(origenToques, posicion) / Pixeles(1); } }
 
 		protected void CambiarEstado(GestureState nuevo) {
 			GestureState previo = estado;
@@ -112,6 +124,10 @@ namespace TouchScript.Gestures {
 			}
 			toquesActivos.Add(toque);
 			ActualizarPosiciones();
+			if (toquesActivos.Count == 1) {
+				inicioToques = Tiempo;
+				origenToques = posicion;
+			}
 			AlComenzarToque(toque);
 		}
 
@@ -187,22 +203,18 @@ namespace TouchScript.Gestures {
 		public float TimeLimit = 0.5f;
 		public float DistanceLimit = 0.5f;
 
-		[NonSerialized] float inicio;
-		[NonSerialized] Vector2 origen;
 		[NonSerialized] bool fallido;
 
 		public event EventHandler<EventArgs> Tapped;
 
 		protected override void AlComenzarToque(TouchPoint toque) {
 			if (ActiveTouches.Count == 1) {
-				inicio = Tiempo;
-				origen = ScreenPosition;
 				fallido = false;
 			}
 		}
 
 		protected override void AlMoverToque(TouchPoint toque) {
-			if (Vector2.Distance(origen, ScreenPosition) > Pixeles(DistanceLimit)) {
+			if (Recorrido > DistanceLimit) {
 				fallido = true;
 			}
 		}
@@ -211,7 +223,7 @@ namespace TouchScript.Gestures {
 			if (ActiveTouches.Count > 0) {
 				return;
 			}
-			if (!fallido && Tiempo - inicio <= TimeLimit) {
+			if (!fallido && TiempoTocando <= TimeLimit) {
 				CambiarEstado(GestureState.Recognized);
 				if (Tapped != null) {
 					try {
@@ -234,20 +246,16 @@ namespace TouchScript.Gestures {
 		public float TimeToPress = 1;
 		public float DistanceLimit = 0.5f;
 
-		[NonSerialized] float inicio;
-		[NonSerialized] Vector2 origen;
 		[NonSerialized] bool decidido;
 
 		protected override void AlComenzarToque(TouchPoint toque) {
 			if (ActiveTouches.Count == 1) {
-				inicio = Tiempo;
-				origen = ScreenPosition;
 				decidido = false;
 			}
 		}
 
 		protected override void AlMoverToque(TouchPoint toque) {
-			if (!decidido && Vector2.Distance(origen, ScreenPosition) > Pixeles(DistanceLimit)) {
+			if (!decidido && Recorrido > DistanceLimit) {
 				decidido = true;
 				CambiarEstado(GestureState.Failed);
 				Reiniciar();
@@ -255,7 +263,7 @@ namespace TouchScript.Gestures {
 		}
 
 		protected override void AlActualizar() {
-			if (!decidido && Tiempo - inicio >= TimeToPress - 1e-4f) {
+			if (!decidido && TiempoTocando >= TimeToPress - 1e-4f) {
 				decidido = true;
 				CambiarEstado(GestureState.Recognized);
 				Reiniciar();

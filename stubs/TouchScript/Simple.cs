@@ -11,7 +11,6 @@ namespace TouchScript.Gestures.Simple {
 	public class SimplePanGesture : Gesture {
 		public float MovementThreshold = 0.5f;
 
-		[NonSerialized] Vector2 origen;
 		[NonSerialized] bool empezado;
 
 		/// <summary>
@@ -31,14 +30,13 @@ namespace TouchScript.Gestures.Simple {
 
 		protected override void AlComenzarToque(TouchPoint toque) {
 			if (ActiveTouches.Count == 1) {
-				origen = ScreenPosition;
 				empezado = false;
 			}
 		}
 
 		protected override void AlMoverToque(TouchPoint toque) {
 			if (!empezado) {
-				if (Vector2.Distance(origen, ScreenPosition) > Pixeles(MovementThreshold)) {
+				if (Recorrido > MovementThreshold) {
 					empezado = true;
 					CambiarEstado(GestureState.Began);
 				}
