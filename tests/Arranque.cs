@@ -9,10 +9,6 @@ public class Arranque : PruebaMotor {
 		ArrancarJuego(escena);
 	}
 
-	static GestorPartida Gestor() {
-		return GameObject.Find("/GestorPartida").GetComponent<GestorPartida>();
-	}
-
 	/// <summary>
 	/// En home, salta la animación para que se vea el menú.
 	/// </summary>

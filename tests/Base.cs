@@ -40,6 +40,17 @@ public abstract class PruebaMotor : IDisposable {
 
 	protected string Salida { get { return salida.ToString(); } }
 
+	protected static bool Activo(string ruta) {
+		return GameObject.Find(ruta) != null;
+	}
+
+	/// <summary>
+	/// El GestorPartida que el juego guarda entre escenas.
+	/// </summary>
+	protected static GestorPartida Gestor() {
+		return GameObject.Find("/GestorPartida").GetComponent<GestorPartida>();
+	}
+
 	protected static GestorPartida CrearGestorPartida(int escenarioForzado = 0) {
 		GestorPartida gestor = null;
 		Motor.Construir(() => {

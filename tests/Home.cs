@@ -13,10 +13,6 @@ public class Home : PruebaMotor {
 		ArrancarJuego(escena, idioma, ancho, alto, dpi);
 	}
 
-	static bool Activo(string ruta) {
-		return GameObject.Find(ruta) != null;
-	}
-
 	[Fact]
 	public void LaAnimacionDeEntradaDaPasoAlMenuSolaOAlTocarla() {
 		Arrancar("2-home");

@@ -22,7 +22,7 @@ public class Montar : PruebaMotor {
 	}
 
 	List<GestorPartida.PiezasMonstruoUsuario> MonstruosGuardados() {
-		GestorPartida gestor = GameObject.Find("/GestorPartida").GetComponent<GestorPartida>();
+		GestorPartida gestor = Gestor();
 		gestor.RecuperarMonstruosUsuarioEscenarioSel();
 		return gestor.MonstruosUsuarioEscenarioSel();
 	}

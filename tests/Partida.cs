@@ -72,7 +72,7 @@ public class Partida : PruebaMotor {
 		GestorPartida segundo = CrearGestorPartida(1);
 
 		Assert.True(segundo == null);
-		Assert.Same(primero, GameObject.Find("/GestorPartida").GetComponent<GestorPartida>());
+		Assert.Same(primero, Gestor());
 		Assert.Equal(2, GestorPartida.escenarioSel);
 		Assert.Equal(5, GestorPartida.nivelSel);
 	}

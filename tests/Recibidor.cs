@@ -10,10 +10,6 @@ public class Recibidor : PruebaMotor {
 		return y > 180 ? y - 360 : y;
 	}
 
-	static bool Activo(string ruta) {
-		return GameObject.Find(ruta) != null;
-	}
-
 	[Fact]
 	public void AlAcabarLaDemoSeEntraEnLaHabitacion() {
 		ArrancarJuego("3-Recibidor (ir demo)");
@@ -105,7 +101,7 @@ public class Recibidor : PruebaMotor {
 		ArrancarJuego("1-inicializaciones");
 		Motor.CargarEscena(Hall);
 		Motor.Esperar(1);
-		GestorPartida gestor = GameObject.Find("/GestorPartida").GetComponent<GestorPartida>();
+		GestorPartida gestor = Gestor();
 		GestorPartida.escenarioSel = 0;
 		GestorPartida.nivelSel = 0;
 		gestor.ActualizarPuntuacionNivelSel(2);

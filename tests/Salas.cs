@@ -22,10 +22,6 @@ public class Salas : PruebaMotor {
 		Motor.Esperar(1);
 	}
 
-	static bool Activo(string ruta) {
-		return GameObject.Find(ruta) != null;
-	}
-
 	static string Energia() {
 		return GameObject.Find("/Menu/MenuEnergia/LiteralEnergia").GetComponent<TextMesh>().text;
 	}
@@ -165,7 +161,7 @@ public class Salas : PruebaMotor {
 		Motor.Esperar(10);
 		Assert.True(Activo("/Menu/MenuFinPuzzle/Contenido/EstrellaLlena2"));
 		Assert.True(Activo("/Menu/MenuFinPuzzle/Contenido/SiguienteNivel"));
-		GestorPartida gestor = GameObject.Find("/GestorPartida").GetComponent<GestorPartida>();
+		GestorPartida gestor = Gestor();
 		Assert.Equal(3, gestor.PuntuacionesNivelesEscenarioSel()[0].numEstrellas);
 
 		Ordenes.Ejecutar("tocar /Menu/MenuFinPuzzle/Contenido/RehacerNivel");
@@ -192,7 +188,7 @@ public class Salas : PruebaMotor {
 	[Fact]
 	public void DelTercerNivelAlCuartoPidePremiumYSeQuedaEnElMenu() {
 		Sala("6-0-Habitacion", 2);
-		GestorPartida gestor = GameObject.Find("/GestorPartida").GetComponent<GestorPartida>();
+		GestorPartida gestor = Gestor();
 		GestorPartida.nivelSel = 0;
 		gestor.ActualizarPuntuacionNivelSel(3);
 		GestorPartida.nivelSel = 1;
@@ -217,7 +213,7 @@ public class Salas : PruebaMotor {
 		Assert.True(Activo("/Menu/MenuFinPuzzle/Contenido"));
 		Assert.False(Activo("/Menu/MenuFinPuzzle/Contenido/SiguienteNivel"));
 		Assert.False(GameObject.Find(P + "taza/modelo").GetComponent<Collider>().enabled);
-		Assert.Empty(GameObject.Find("/GestorPartida").GetComponent<GestorPartida>().PuntuacionesNivelesEscenarioSel());
+		Assert.Empty(Gestor().PuntuacionesNivelesEscenarioSel());
 	}
 
 	[Fact]

@@ -8,14 +8,6 @@ public class Seleccion : PruebaMotor {
 	const string Desmontar = "5-0-seleccion_monstruo-desmontar";
 	const string Montar = "5-1-seleccion_monstruo-montar";
 
-	static bool Activo(string ruta) {
-		return GameObject.Find(ruta) != null;
-	}
-
-	static GestorPartida Gestor() {
-		return GameObject.Find("/GestorPartida").GetComponent<GestorPartida>();
-	}
-
 	/// <summary>
 	/// Arranca en la escena con esas puntuaciones en el escenario dado.
 	/// </summary>
