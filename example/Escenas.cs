@@ -81,10 +81,6 @@ namespace Anfitrion {
 			case "99-config":
 				Config();
 				break;
-			default:
-				Piezas.Gestor();
-				Piezas.CamaraMenu();
-				break;
 			}
 		}
 

@@ -8,8 +8,6 @@ namespace Anfitrion {
 	/// </summary>
 	public static partial class Escenas {
 
-		public static readonly string[] Ejemplos = { "_Examples", "Input", "Layers" };
-
 		public static void DefinirEjemplos() {
 			Motor.DefinirEscena("_Examples", () => {
 				GameObject ejemplos = Piezas.Objeto("Examples");

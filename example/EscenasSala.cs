@@ -211,7 +211,6 @@ namespace Anfitrion {
 			Camera c = camara.AddComponent<Camera>();
 			c.orthographic = true;
 			c.orthographicSize = 512;
-			c.farClipPlane = 2000;
 			c.depth = 20;
 			c.cullingMask = 1 << CapaMenu;
 			GameObject saltar = entrada.Boton("SaltarAnimacion", 0, 0, 768, 1024, typeof(TapGesture));

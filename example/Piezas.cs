@@ -87,7 +87,6 @@ namespace Anfitrion {
 			camara.orthographic = true;
 			camara.orthographicSize = 512;
 			camara.nearClipPlane = 0.3f;
-			camara.farClipPlane = 2000;
 			camara.depth = profundidad;
 			camara.cullingMask = mascara;
 			return camara;

@@ -51,15 +51,12 @@ public abstract class PruebaMotor : IDisposable {
 		return GameObject.Find("/GestorPartida").GetComponent<GestorPartida>();
 	}
 
+	/// <summary>
+	/// La copia de GestorPartida que lleva una escena, como la pone el anfitrión.
+	/// </summary>
 	protected static GestorPartida CrearGestorPartida(int escenarioForzado = 0) {
 		GestorPartida gestor = null;
-		Motor.Construir(() => {
-			GameObject go = new GameObject("GestorPartida");
-			go.tag = "GestorPartida";
-			gestor = go.AddComponent<GestorPartida>();
-			gestor.escenarioFORZADO = escenarioForzado;
-			go.AddComponent<ObjetoPersistenteEntreEscenas>();
-		});
+		Motor.Construir(() => gestor = Anfitrion.Piezas.Gestor(0, escenarioForzado));
 		Motor.Frame();
 		return gestor;
 	}

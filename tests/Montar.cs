@@ -9,13 +9,18 @@ public class Montar : PruebaMotor {
 	const string O = "/ZonaObjetos/Puzzle/Objetos/ObjetosOk/";
 
 	/// <summary>
-	/// Del recibidor a montar en la habitación, y de la lista al monstruo nuevo o al de ese botón.
+	/// Del recibidor a los monstruos del usuario de la habitación, y de la lista al monstruo nuevo
+	/// o al de ese botón.
 	/// </summary>
 	void AbrirMonstruo(string boton) {
 		ArrancarJuego("4-Recibidor (seleccion escenario y tipo juego)");
 		Motor.Esperar(1);
 		Ordenes.Ejecutar("tocar /Menu/IrMontarHabitacion");
 		Motor.Esperar(1.5f);
+		Assert.Equal("5-1-seleccion_monstruo-montar", Application.loadedLevelName);
+		Assert.Equal(0, GestorPartida.escenarioSel);
+		Assert.Equal(-1, GestorPartida.nivelSel);
+		Assert.Equal(-1, GestorPartida.indiceMonstruoUsuarioSel);
 		Ordenes.Ejecutar("tocar /Menu/FondoPaginas/" + boton);
 		Motor.Esperar(1.5f);
 		Assert.Equal("6-0-Habitacion", Application.loadedLevelName);
@@ -76,6 +81,15 @@ public class Montar : PruebaMotor {
 		monstruos = MonstruosGuardados();
 		Assert.Single(monstruos);
 		Assert.Equal(movida, monstruos[0].listaPiezasMonstruoUsuario.Find(p => p.name == "taza").localPosition);
+
+		// Con el juego cerrado y abierto otra vez, la pieza sigue donde se dejó y de su tamaño
+		Vector3 escala = monstruos[0].listaPiezasMonstruoUsuario[0].localScale;
+		ArrancarJuego("5-1-seleccion_monstruo-montar");
+		Motor.Frame();
+		GestorPartida.DatosPiezaMonstruoUsuario leida = MonstruosGuardados()[0].listaPiezasMonstruoUsuario.Find(p => p.name == "taza");
+		Assert.Equal(movida, leida.localPosition);
+		Assert.Equal(escala, leida.localScale);
+		Assert.NotEqual(Vector3.zero, escala);
 	}
 
 	[Fact]

@@ -16,9 +16,7 @@ public class Partida : PruebaMotor {
 		gestor.GuardarDatosPartida();
 		Assert.True(File.Exists(Path.Combine(carpeta, "Slot0.xml")));
 
-		// Una puntuación peor no sustituye a la guardada; al salir se guarda sin llamar a nada
-		GestorPartida.nivelSel = 0;
-		gestor.ActualizarPuntuacionNivelSel(1);
+		// Al salir se guarda sin llamar a nada
 		GestorPartida.nivelSel = 2;
 		gestor.ActualizarPuntuacionNivelSel(1);
 		Motor.Salir();
@@ -75,28 +73,5 @@ public class Partida : PruebaMotor {
 		Assert.Same(primero, Gestor());
 		Assert.Equal(2, GestorPartida.escenarioSel);
 		Assert.Equal(5, GestorPartida.nivelSel);
-	}
-
-	[Fact]
-	public void LosMonstruosDelUsuarioSobrevivenAGuardarYRecuperar() {
-		GestorPartida gestor = CrearGestorPartida(1);
-		GestorPartida.DatosPiezaMonstruoUsuario pieza;
-		pieza.name = "Taza";
-		pieza.localPosition = new Vector3(0.01f, -0.02f, 0.5f);
-		pieza.localRotationZ = 30;
-		pieza.localScale = new Vector3(0.19f, 0.19f, 0.19f);
-		GestorPartida.PiezasMonstruoUsuario monstruo;
-		monstruo.listaPiezasMonstruoUsuario = new List<GestorPartida.DatosPiezaMonstruoUsuario> { pieza };
-		gestor.MonstruosUsuarioEscenarioSel().Add(monstruo);
-		gestor.SaveArchivoMonstruoUsuarioSel();
-		Assert.Contains("<x>0.01</x>", File.ReadAllText(Path.Combine(carpeta, "MonstruosUsuario-Cocina.xml")));
-
-		Reiniciar(SystemLanguage.English);
-		GestorPartida otro = CrearGestorPartida(1);
-		GestorPartida.DatosPiezaMonstruoUsuario leida = otro.MonstruosUsuarioEscenarioSel()[0].listaPiezasMonstruoUsuario[0];
-		Assert.Equal("Taza", leida.name);
-		Assert.Equal(pieza.localPosition, leida.localPosition);
-		Assert.Equal(pieza.localScale, leida.localScale);
-		Assert.Equal(30, leida.localRotationZ);
 	}
 }

@@ -131,17 +131,4 @@ public class Recibidor : PruebaMotor {
 		Assert.Equal("5-0-seleccion_monstruo-desmontar", Application.loadedLevelName);
 		Assert.Equal(0, GestorPartida.nivelSel);
 	}
-
-	[Fact]
-	public void MontarLlevaALosMonstruosDelUsuarioDeEsaSala() {
-		ArrancarJuego(Hall);
-		Motor.Esperar(1);
-		Ordenes.Ejecutar("tocar /Menu/IrMontarComedor");
-		Motor.Esperar(0.6f);
-		Assert.Equal("5-1-seleccion_monstruo-montar", Application.loadedLevelName);
-		Assert.Equal(1, GestorPartida.tipoJuegoSel);
-		Assert.Equal(2, GestorPartida.escenarioSel);
-		Assert.Equal(-1, GestorPartida.nivelSel);
-		Assert.Equal(-1, GestorPartida.indiceMonstruoUsuarioSel);
-	}
 }

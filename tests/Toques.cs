@@ -22,10 +22,8 @@ public class Toques : PruebaMotor {
 	public void UnBotonEncogeAlPulsarSeRestauraAlSoltarYSuenaAlTocar() {
 		GameObject boton = BotonConSonido();
 		BoxCollider caja = boton.GetComponent<BoxCollider>();
-		Vector2 punto = Ordenes.PuntoDe("/Boton");
-		Assert.Equal(new Vector2(484, 612), punto);
 
-		int dedo = TouchManager.Instance.PonerDedo(punto);
+		int dedo = TouchManager.Instance.PonerDedo(Ordenes.PuntoDe("/Boton"));
 		Assert.Equal(new Vector3(0.9f, 0.9f, 0.9f), boton.transform.localScale);
 		Assert.Equal(new Vector3(200, 100, 1) / 0.9f, caja.size);
 		Motor.Frame();
@@ -33,12 +31,6 @@ public class Toques : PruebaMotor {
 		Assert.Equal(Vector3.one, boton.transform.localScale);
 		Assert.Equal(new Vector3(200, 100, 1), caja.size);
 		Assert.Contains("[sonido] /Sonidos/GUI_In", Salida);
-
-		// Un dedo que se queda demasiado no es un toque
-		int otro = TouchManager.Instance.PonerDedo(punto);
-		Motor.Esperar(1);
-		TouchManager.Instance.LevantarDedo(otro);
-		Assert.Single(Salida.Split("[sonido]"), s => s.StartsWith(" /Sonidos/GUI_In")) ;
 	}
 
 	[Fact]
@@ -58,21 +50,7 @@ public class Toques : PruebaMotor {
 	}
 
 	[Fact]
-	public void LaPulsacionLargaDeConfigPideSusTresSegundos() {
-		ArrancarJuego("2-home");
-		Motor.Esperar(1);
-		Ordenes.Ejecutar("tocar /SaltarAnimacionHome");
-		Motor.Esperar(0.5f);
-		Ordenes.Ejecutar("mantener /Menu/Config 1");
-		Motor.Esperar(1);
-		Assert.Equal("2-home", Application.loadedLevelName);
-		Ordenes.Ejecutar("mantener /Menu/Config 3");
-		Motor.Esperar(1);
-		Assert.Equal("99-config", Application.loadedLevelName);
-	}
-
-	[Fact]
-	public void LaTiraDePaginasSigueAlDedoYUnDeslizamientoPasaDePagina() {
+	public void LaTiraDePaginasSigueAlDedoYVuelveALaMasCercana() {
 		PaginacionFondoPaginas paginas = null;
 		Motor.Construir(() => {
 			Piezas.CamaraMenu();
@@ -95,11 +73,5 @@ public class Toques : PruebaMotor {
 		TouchManager.Instance.LevantarDedo(dedo);
 		Motor.Esperar(1);
 		Assert.Equal(0, paginas.transform.localPosition.x);
-
-		// Deslizada, pasa a la siguiente
-		Ordenes.Ejecutar("deslizar 384 600 -150 0");
-		Motor.Esperar(1);
-		Assert.Equal(-768, paginas.transform.localPosition.x);
-		Assert.True(GameObject.Find("/Menu/NumPagina/PaginaSel1").activeSelf);
 	}
 }

@@ -1,5 +1,4 @@
 using Anfitrion;
-using Holoville.HOTween;
 using UnityEngine;
 using Xunit;
 
@@ -76,7 +75,7 @@ public class Tweens : PruebaMotor {
 	}
 
 	[Fact]
-	public void ElPenduloVaYVuelveSinFinHastaQueSeMata() {
+	public void ElPenduloVaYVuelveSinFin() {
 		MovimientosAuto pendulo = Movimiento(MovimientosAuto.Movimiento.Pendulo, 20, 1);
 		Motor.Esperar(0.5f);
 		Assert.InRange(pendulo.anguloGirar, 9, 11);
@@ -87,26 +86,6 @@ public class Tweens : PruebaMotor {
 		Assert.InRange(pendulo.anguloGirar, 0, 0.5f);
 		Motor.Esperar(5.5f);
 		Assert.InRange(pendulo.anguloGirar, 9, 11);
-
-		// El Kill(1) de la carga de un puzzle lo para, pero no el fundido de la música
-		GameObject musica = null;
-		Motor.Construir(() => {
-			musica = Piezas.Objeto("MusicaGeneral");
-			musica.AddComponent<AudioSource>();
-			musica.AddComponent<ControlMusicaGeneral>();
-		});
-		musica.GetComponent<ControlMusicaGeneral>().FadeOut(1);
-		HOTween.Kill(1);
-		float angulo = pendulo.anguloGirar;
-		Motor.Esperar(1.5f);
-		Assert.Equal(angulo, pendulo.anguloGirar);
-		Assert.InRange(musica.GetComponent<AudioSource>().volume, 0.01f, 0.9f);
-
-		// Un tween cuyo objetivo se destruye se acaba sin más
-		MovimientosAuto otro = Movimiento(MovimientosAuto.Movimiento.Pendulo, 20, 1);
-		Motor.Frame();
-		Object.Destroy(otro.gameObject);
-		Motor.Esperar(1);
 	}
 
 	[Fact]

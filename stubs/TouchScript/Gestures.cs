@@ -8,11 +8,9 @@ namespace TouchScript.Gestures {
 
 	public class GestureStateChangeEventArgs : EventArgs {
 		public Gesture.GestureState State { get; private set; }
-		public Gesture.GestureState PreviousState { get; private set; }
 
-		public GestureStateChangeEventArgs(Gesture.GestureState estado, Gesture.GestureState estadoPrevio) {
+		public GestureStateChangeEventArgs(Gesture.GestureState estado) {
 			State = estado;
-			PreviousState = estadoPrevio;
 		}
 	}
 
@@ -29,7 +27,6 @@ namespace TouchScript.Gestures {
 			Began,
 			Changed,
 			Ended,
-			Cancelled,
 			Failed,
 			Recognized = Ended
 		}
@@ -76,11 +73,10 @@ namespace TouchScript.Gestures {
 		protected float Recorrido { get { return Vector2.Distance(origenToques, posicion) / Pixeles(1); } }
 
 		protected void CambiarEstado(GestureState nuevo) {
-			GestureState previo = estado;
 			estado = nuevo;
 			if (StateChanged != null) {
 				try {
-					StateChanged(this, new GestureStateChangeEventArgs(nuevo, previo));
+					StateChanged(this, new GestureStateChangeEventArgs(nuevo));
 				} catch (Exception e) {
 					Debug.LogException(e);
 				}
@@ -200,8 +196,8 @@ namespace TouchScript.Gestures {
 	/// Un toque corto que apenas se mueve.
 	/// </summary>
 	public class TapGesture : Gesture {
-		public float TimeLimit = 0.5f;
-		public float DistanceLimit = 0.5f;
+		const float LimiteTiempo = 0.5f;
+		const float LimiteDistancia = 0.5f;
 
 		[NonSerialized] bool fallido;
 
@@ -214,7 +210,7 @@ namespace TouchScript.Gestures {
 		}
 
 		protected override void AlMoverToque(TouchPoint toque) {
-			if (Recorrido > DistanceLimit) {
+			if (Recorrido > LimiteDistancia) {
 				fallido = true;
 			}
 		}
@@ -223,7 +219,7 @@ namespace TouchScript.Gestures {
 			if (ActiveTouches.Count > 0) {
 				return;
 			}
-			if (!fallido && TiempoTocando <= TimeLimit) {
+			if (!fallido && TiempoTocando <= LimiteTiempo) {
 				CambiarEstado(GestureState.Recognized);
 				if (Tapped != null) {
 					try {
@@ -244,7 +240,7 @@ namespace TouchScript.Gestures {
 	/// </summary>
 	public class LongPressGesture : Gesture {
 		public float TimeToPress = 1;
-		public float DistanceLimit = 0.5f;
+		const float LimiteDistancia = 0.5f;
 
 		[NonSerialized] bool decidido;
 
@@ -255,7 +251,7 @@ namespace TouchScript.Gestures {
 		}
 
 		protected override void AlMoverToque(TouchPoint toque) {
-			if (!decidido && Recorrido > DistanceLimit) {
+			if (!decidido && Recorrido > LimiteDistancia) {
 				decidido = true;
 				CambiarEstado(GestureState.Failed);
 				Reiniciar();
@@ -280,12 +276,12 @@ namespace TouchScript.Gestures {
 	}
 
 	/// <summary>
-	/// Un movimiento rápido justo antes de soltar: en los últimos FlickTime segundos el centro
-	/// recorre al menos MinDistance centímetros.
+	/// Un movimiento rápido justo antes de soltar: en los últimos TiempoFlick segundos el centro
+	/// recorre al menos DistanciaMinima centímetros.
 	/// </summary>
 	public class FlickGesture : Gesture {
-		public float FlickTime = 0.1f;
-		public float MinDistance = 1;
+		const float TiempoFlick = 0.1f;
+		const float DistanciaMinima = 1;
 
 		[NonSerialized] List<KeyValuePair<float, Vector2>> historia = new List<KeyValuePair<float, Vector2>>();
 
@@ -311,14 +307,14 @@ namespace TouchScript.Gestures {
 			float ahora = Tiempo;
 			KeyValuePair<float, Vector2> desde = historia[0];
 			foreach (KeyValuePair<float, Vector2> h in historia) {
-				if (h.Key <= ahora - FlickTime + 1e-4f) {
+				if (h.Key <= ahora - TiempoFlick + 1e-4f) {
 					desde = h;
 				}
 			}
 			Vector2 vector = ScreenPosition - desde.Value;
-			if (vector.magnitude >= Pixeles(MinDistance)) {
+			if (vector.magnitude >= Pixeles(DistanciaMinima)) {
 				ScreenFlickVector = vector;
-				ScreenFlickTime = Math.Max(Math.Min(ahora - desde.Key, FlickTime), Motor.PasoFrame);
+				ScreenFlickTime = Math.Max(Math.Min(ahora - desde.Key, TiempoFlick), Motor.PasoFrame);
 				CambiarEstado(GestureState.Recognized);
 				Reiniciar();
 				return;

@@ -5,11 +5,11 @@ using UnityEngine;
 namespace TouchScript.Gestures.Simple {
 
 	/// <summary>
-	/// Empieza cuando el centro de los toques pasa de MovementThreshold centímetros, cambia en cada
+	/// Empieza cuando el centro de los toques pasa de UmbralMovimiento centímetros, cambia en cada
 	/// movimiento y termina al soltar.
 	/// </summary>
 	public class SimplePanGesture : Gesture {
-		public float MovementThreshold = 0.5f;
+		const float UmbralMovimiento = 0.5f;
 
 		[NonSerialized] bool empezado;
 
@@ -36,7 +36,7 @@ namespace TouchScript.Gestures.Simple {
 
 		protected override void AlMoverToque(TouchPoint toque) {
 			if (!empezado) {
-				if (Recorrido > MovementThreshold) {
+				if (Recorrido > UmbralMovimiento) {
 					empezado = true;
 					CambiarEstado(GestureState.Began);
 				}
@@ -58,11 +58,11 @@ namespace TouchScript.Gestures.Simple {
 	}
 
 	/// <summary>
-	/// Dos toques que giran: empieza pasados RotationThreshold grados y DeltaRotation da los grados
+	/// Dos toques que giran: empieza pasados UmbralGiro grados y DeltaRotation da los grados
 	/// de cada paso, positivos en sentido antihorario.
 	/// </summary>
 	public class SimpleRotateGesture : Gesture {
-		public float RotationThreshold = 3;
+		const float UmbralGiro = 3;
 
 		[NonSerialized] float acumulado;
 		[NonSerialized] bool empezado;
@@ -92,7 +92,7 @@ namespace TouchScript.Gestures.Simple {
 			}
 			if (!empezado) {
 				acumulado += giro;
-				if (Math.Abs(acumulado) > RotationThreshold) {
+				if (Math.Abs(acumulado) > UmbralGiro) {
 					empezado = true;
 					DeltaRotation = acumulado;
 					CambiarEstado(GestureState.Began);

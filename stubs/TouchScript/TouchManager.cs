@@ -99,7 +99,7 @@ namespace TouchScript {
 		/// <summary>
 		/// Lo que hay bajo el punto, mirando por las cámaras de mayor profundidad antes.
 		/// </summary>
-		public static Transform ObjetoEn(Vector2 punto, out Camera camara) {
+		static Transform ObjetoEn(Vector2 punto, out Camera camara) {
 			foreach (Camera c in Camera.allCameras.OrderByDescending(c => c.depth)) {
 				RaycastHit impacto;
 				if (Physics.Raycast(c.ScreenPointToRay(punto), out impacto, float.PositiveInfinity, c.cullingMask)) {

@@ -9,7 +9,6 @@ namespace UnityEngine {
 		public float orthographicSize = 5;
 		public float fieldOfView = 60;
 		public float nearClipPlane = 0.3f;
-		public float farClipPlane = 1000;
 		public float depth;
 		public int cullingMask = -1;
 
@@ -84,9 +83,7 @@ namespace UnityEngine {
 	}
 
 	public static class Physics {
-		public const int DefaultRaycastLayers = -5;
-
-		public static bool Raycast(Ray rayo, out RaycastHit impacto, float distanciaMaxima = float.PositiveInfinity, int mascaraCapas = DefaultRaycastLayers) {
+		public static bool Raycast(Ray rayo, out RaycastHit impacto, float distanciaMaxima, int mascaraCapas) {
 			impacto = new RaycastHit();
 			bool hay = false;
 			foreach (GameObject go in Motor.TodosEnOrden()) {
@@ -306,18 +303,13 @@ namespace UnityEngine {
 		public float startSize = 1;
 		public bool enableEmission = true;
 		[NonSerialized] bool reproduciendo;
-		[NonSerialized] float tiempoSimulado;
 
 		public bool isPlaying { get { return reproduciendo; } }
-		public float time { get { return tiempoSimulado; } }
 
 		public void Play(bool conHijos = true) { reproduciendo = true; }
 		public void Stop() { reproduciendo = false; }
-		public void Clear() { tiempoSimulado = 0; }
-
-		public void Simulate(float tiempo, bool conHijos, bool reiniciar) {
-			tiempoSimulado = reiniciar ? tiempo : tiempoSimulado + tiempo;
-		}
+		public void Clear() { }
+		public void Simulate(float tiempo, bool conHijos, bool reiniciar) { }
 	}
 
 	public sealed class Light : Behaviour {

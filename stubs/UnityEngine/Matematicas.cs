@@ -46,7 +46,6 @@ namespace UnityEngine {
 		public float z;
 
 		public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-		public Vector3(float x, float y) { this.x = x; this.y = y; this.z = 0; }
 
 		public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
 		public static Vector3 one { get { return new Vector3(1, 1, 1); } }
@@ -411,11 +410,6 @@ namespace UnityEngine {
 		public static int Range(int min, int max) {
 			return max <= min ? min : generador.Next(min, max);
 		}
-
-		/// <summary>
-		/// Para que una prueba repita la misma serie.
-		/// </summary>
-		public static void InitState(int semilla) { generador = new System.Random(semilla); }
 	}
 
 	static class Cultura {

@@ -80,10 +80,9 @@ namespace UnityEngine {
 			Screen.puntosPorPulgada = dpi;
 		}
 
-		public static void DefinirAplicacion(string carpetaDatos, SystemLanguage idioma, RuntimePlatform plataforma = RuntimePlatform.IPhonePlayer) {
+		public static void DefinirAplicacion(string carpetaDatos, SystemLanguage idioma) {
 			Application.carpetaDatos = carpetaDatos;
 			Application.idioma = idioma;
-			Application.plataforma = plataforma;
 			PlayerPrefs.Recargar();
 		}
 

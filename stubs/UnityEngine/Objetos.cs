@@ -82,8 +82,6 @@ namespace UnityEngine {
 		public int layer;
 		public string tag = "Untagged";
 
-		public GameObject() : this("New Game Object") { }
-
 		public GameObject(string nombre) {
 			name = nombre;
 			transformPropio = new Transform();

@@ -31,22 +31,16 @@ namespace UnityEngine {
 		Spanish,
 		French,
 		German,
-		English,
-		Unknown
+		English
 	}
 
 	public enum RuntimePlatform {
-		IPhonePlayer,
-		Android,
-		LinuxPlayer,
-		WindowsPlayer,
-		OSXPlayer
+		IPhonePlayer
 	}
 
 	public static class Application {
 		internal static string carpetaDatos = Path.Combine(Path.GetTempPath(), "juego-datos");
 		internal static SystemLanguage idioma = SystemLanguage.English;
-		internal static RuntimePlatform plataforma = RuntimePlatform.IPhonePlayer;
 
 		public static string persistentDataPath {
 			get {
@@ -56,7 +50,7 @@ namespace UnityEngine {
 		}
 
 		public static SystemLanguage systemLanguage { get { return idioma; } }
-		public static RuntimePlatform platform { get { return plataforma; } }
+		public static RuntimePlatform platform { get { return RuntimePlatform.IPhonePlayer; } }
 		public static string loadedLevelName { get { return Motor.escenaActual; } }
 		public static int loadedLevel { get { return Motor.indiceEscenaActual; } }
 		public static int levelCount { get { return Motor.Escenas.Count; } }

@@ -5,11 +5,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine {
 
-	public enum Space {
-		World,
-		Self
-	}
-
 	/// <summary>
 	/// Guarda la pose local; la de mundo se compone con la de los padres (sin cizalla).
 	/// </summary>
@@ -86,8 +81,6 @@ namespace UnityEngine {
 		public Vector3 localEulerAngles { get { return rotacionLocal.eulerAngles; } set { rotacionLocal = Quaternion.Euler(value); } }
 
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
 
 		public Vector3 TransformPoint(Vector3 puntoLocal) {
 			return position + rotation * Vector3.Scale(lossyScale, puntoLocal);
@@ -99,29 +92,20 @@ namespace UnityEngine {
 			return new Vector3(Dividir(p.x, escala.x), Dividir(p.y, escala.y), Dividir(p.z, escala.z));
 		}
 
-		public void Translate(Vector3 desplazamiento, Space relativoA = Space.Self) {
-			position = position + (relativoA == Space.Self ? rotation * desplazamiento : desplazamiento);
+		public void Translate(Vector3 desplazamiento) {
+			position = position + rotation * desplazamiento;
 		}
 
-		public void Translate(float x, float y, float z, Space relativoA = Space.Self) {
-			Translate(new Vector3(x, y, z), relativoA);
+		public void Translate(float x, float y, float z) {
+			Translate(new Vector3(x, y, z));
 		}
 
-		public void Rotate(float x, float y, float z, Space relativoA = Space.Self) {
-			Quaternion giro = Quaternion.Euler(x, y, z);
-			if (relativoA == Space.Self) {
-				rotacionLocal = rotacionLocal * giro;
-			} else {
-				rotation = giro * rotation;
-			}
+		public void Rotate(float x, float y, float z) {
+			rotacionLocal = rotacionLocal * Quaternion.Euler(x, y, z);
 		}
 
-		public void Rotate(Vector3 eje, float grados, Space relativoA = Space.Self) {
-			if (relativoA == Space.Self) {
-				rotacionLocal = rotacionLocal * Quaternion.AngleAxis(grados, eje);
-			} else {
-				rotation = Quaternion.AngleAxis(grados, eje) * rotation;
-			}
+		public void Rotate(Vector3 eje, float grados) {
+			rotacionLocal = rotacionLocal * Quaternion.AngleAxis(grados, eje);
 		}
 
 		public void RotateAround(Vector3 punto, Vector3 eje, float grados) {

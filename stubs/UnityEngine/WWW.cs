@@ -11,15 +11,12 @@ namespace UnityEngine {
 		Task<Tuple<byte[], string>> tarea;
 
 		public WWW(string url) {
-			this.url = url;
 			if (url.StartsWith("file://")) {
 				tarea = Task.FromResult(LeerFichero(url.Substring("file://".Length)));
 			} else {
 				tarea = Task.Run(() => Descargar(url));
 			}
 		}
-
-		public string url { get; private set; }
 
 		static Tuple<byte[], string> LeerFichero(string ruta) {
 			try {
