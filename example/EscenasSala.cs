@@ -55,8 +55,8 @@ namespace Anfitrion {
 			confeti.transform.Find("Confeti1").gameObject.AddComponent<ParticulasNoPararPorTimeScaleCero>();
 			confeti.Hijo("Confeti2").AddComponent<ParticleSystem>();
 			GameObject murcielagos = zonaObjetos.Hijo("Murcielagos", 0, 0, -5);
-			murcielagos.AddComponent<ParticleSystem>();
-			murcielagos.Hijo("explosion").AddComponent<ParticleSystem>();
+			murcielagos.AddComponent<ParticleSystem>().playOnAwake = false;
+			murcielagos.Hijo("explosion").AddComponent<ParticleSystem>().playOnAwake = false;
 			GameObject luz = zonaObjetos.Hijo("Directional light");
 			luz.AddComponent<Light>();
 			luz.AddComponent<ControlRotacionLuzZonaObjetos>();
@@ -178,7 +178,7 @@ namespace Anfitrion {
 				}
 				foreach (string agua in new[] { "AguaGrifo", "EspumaLavaplatos" }) {
 					GameObject efecto = efectos.Hijo(agua);
-					efecto.AddComponent<ParticleSystem>();
+					efecto.AddComponent<ParticleSystem>().playOnAwake = false;
 					efecto.AddComponent<AudioSource>().clip = Piezas.Clip(agua, 10);
 				}
 				zonas.transform.Find("horno-puerta").gameObject.Plano("HornoLuzExt").layer = CapaZonas;

@@ -46,7 +46,7 @@ namespace Anfitrion {
 			ControlFadeInOut fundido = Piezas.Fundido();
 			Piezas.Objeto("Sonidos").Sonido("Borrar");
 			GameObject menu = Piezas.Objeto("Menu");
-			menu.Hijo("EfectoBorrar", 0, 0, -20).AddComponent<ParticleSystem>();
+			menu.Hijo("EfectoBorrar", 0, 0, -20).AddComponent<ParticleSystem>().playOnAwake = false;
 			GameObject fondo = menu.Plano("Fondo", 0, 0, 50);
 			PaginacionFondoPaginas paginacion = menu.Paginacion(2);
 			GameObject[] monstruos = new GameObject[12];

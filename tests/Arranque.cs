@@ -36,6 +36,17 @@ public class Arranque : PruebaMotor {
 	}
 
 	[Fact]
+	public void EnPausaLaIntroNoAvanzaHastaQueLaAplicacionVuelve() {
+		Arrancar();
+		Ordenes.Ejecutar("pausa");
+		Motor.Esperar(6);
+		Assert.Equal("0-intro", Application.loadedLevelName);
+		Ordenes.Ejecutar("reanudar");
+		Motor.Esperar(6);
+		Assert.Equal("2-home", Application.loadedLevelName);
+	}
+
+	[Fact]
 	public void JugarVaALaDemoSinProgresoYAlRecibidorConElSiguienteNivel() {
 		Arrancar("2-home");
 		VerMenuHome();
@@ -88,6 +99,27 @@ public class Arranque : PruebaMotor {
 		Arrancar("2-home");
 		Motor.Frame();
 		Assert.Equal(0, Gestor().PrimerNivelSinPuntuarHabitacion());
+	}
+
+	[Fact]
+	public void SalirEnCuantoSeVuelveDeConfigGuardaLaPartidaQueHabia() {
+		Arrancar("2-home");
+		Motor.Frame();
+		GestorPartida.escenarioSel = 0;
+		GestorPartida.nivelSel = 0;
+		Gestor().ActualizarPuntuacionNivelSel(3);
+		VerMenuHome();
+		Ordenes.Ejecutar("mantener /Menu/Config 3");
+		Motor.Esperar(1.5f);
+		Ordenes.Ejecutar("tocar /Menu/Home");
+		while (Application.loadedLevelName != "2-home") {
+			Motor.Frame();
+		}
+		Ordenes.Ejecutar("salir");
+
+		Arrancar("2-home");
+		Motor.Frame();
+		Assert.Equal(1, Gestor().PrimerNivelSinPuntuarHabitacion());
 	}
 
 	[Fact]

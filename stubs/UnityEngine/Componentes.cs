@@ -295,9 +295,11 @@ namespace UnityEngine {
 	}
 
 	/// <summary>
-	/// No dibuja partículas: guarda si emite.
+	/// No dibuja partículas: guarda si emite. Con playOnAwake empieza al activarse su objeto, y
+	/// para al desactivarse; Play con hijos pone también los de sus hijos.
 	/// </summary>
 	public sealed class ParticleSystem : Component {
+		public bool playOnAwake = true;
 		public float duration = 5;
 		public float startRotation;
 		public float startSize = 1;
@@ -306,7 +308,16 @@ namespace UnityEngine {
 
 		public bool isPlaying { get { return reproduciendo; } }
 
-		public void Play(bool conHijos = true) { reproduciendo = true; }
+		public void Play(bool conHijos = true) {
+			reproduciendo = true;
+			if (conHijos) {
+				foreach (Transform hijo in transform) {
+					foreach (ParticleSystem particulas in hijo.GetComponentsInChildren<ParticleSystem>()) {
+						particulas.reproduciendo = true;
+					}
+				}
+			}
+		}
 		public void Stop() { reproduciendo = false; }
 		public void Clear() { }
 		public void Simulate(float tiempo, bool conHijos, bool reiniciar) { }

@@ -20,6 +20,7 @@ namespace UnityEngine {
 		static List<GameObject> pendientesDeVida = new List<GameObject>();
 		static int suspensionDeVida;
 		static int modoPlantilla;
+		static bool enPausa;
 		static int contadorObjetos;
 
 		static List<string> nombresEscenas = new List<string>();
@@ -141,6 +142,7 @@ namespace UnityEngine {
 			pendientesDeVida.Clear();
 			suspensionDeVida = 0;
 			modoPlantilla = 0;
+			enPausa = false;
 			nombresEscenas.Clear();
 			constructoresEscenas.Clear();
 			escenaPendiente = null;
@@ -173,9 +175,12 @@ namespace UnityEngine {
 
 		/// <summary>
 		/// Un frame: entrada, Start pendientes, Update, corrutinas, tweens, OnGUI, destrucciones y
-		/// la carga de escena pedida.
+		/// la carga de escena pedida. La aplicación en pausa no tiene frames.
 		/// </summary>
 		public static void Frame() {
+			if (enPausa) {
+				return;
+			}
 			numFrame++;
 			delta = PasoFrame * Time.timeScale;
 			tiempo += delta;
@@ -223,6 +228,7 @@ namespace UnityEngine {
 		}
 
 		public static void Pausar(bool pausa) {
+			enPausa = pausa;
 			foreach (MonoBehaviour mb in comportamientos.ToArray()) {
 				if (!mb.destruido && mb.despierto) {
 					CicloDeVida.Llamar(mb, "OnApplicationPause", pausa);
@@ -320,6 +326,10 @@ namespace UnityEngine {
 		/// Awake una sola vez y OnEnable si está habilitado, como al aparecer un objeto activo.
 		/// </summary>
 		internal static void DespertarComponente(Component c) {
+			ParticleSystem particulas = c as ParticleSystem;
+			if (particulas != null && particulas.playOnAwake) {
+				particulas.Play();
+			}
 			MonoBehaviour mb = c as MonoBehaviour;
 			if (mb == null || mb.destruido) {
 				return;
@@ -361,6 +371,8 @@ namespace UnityEngine {
 					if (mb != null) {
 						ApagarComponente(mb);
 						PararCorrutinas(mb, null);
+					} else if (c is ParticleSystem) {
+						((ParticleSystem)c).Stop();
 					}
 				}
 			}
@@ -475,6 +487,8 @@ namespace UnityEngine {
 			indiceEscenaActual = nombresEscenas.IndexOf(nombre);
 			Console.WriteLine("[escena] " + nombre);
 			Construir(constructor);
+			// Lo que se destruye en su Awake ya no está cuando llega otro mensaje
+			DestruirMarcados();
 		}
 
 		internal static void PedirCarga(string nombre) {
