@@ -169,6 +169,7 @@ namespace Anfitrion {
 			control.controlFadeInOut = fundido;
 			control.play = menu.BotonTap("Play", 0, -120, 300, 300);
 			control.config = menu.BotonMantener("Config", 320, 450, 3);
+			control.config.AddComponent<PosicionRelativaAncho>();
 
 			control.forParents = menu.BotonMantener("ForParents", 0, 600, 3, typeof(TapGesture));
 			control.forParents.AddComponent<MostrarBotonForParents>();
@@ -188,24 +189,27 @@ namespace Anfitrion {
 
 		/// <summary>
 		/// La página para padres: cabecera fija con el botón de home y un contenido largo que se
-		/// desplaza en vertical, con sus textos y sus ocho botones.
+		/// desplaza en vertical, con sus textos y sus ocho botones. Los dos contenedores ocupan la
+		/// pantalla y se ajustan a su ancho con el borde de arriba en su sitio.
 		/// </summary>
 		static void Padres(string foto) {
 			Piezas.Gestor();
 			Camera camara = Piezas.CamaraMenu();
 			ControlFadeInOut fundido = Piezas.Fundido();
 
-			GameObject cabecera = Piezas.Objeto("Cabecera", null, 0, 452, -20);
+			GameObject cabecera = Piezas.Objeto("Cabecera", null, 0, 0, -20);
 			cabecera.AddComponent<ZoomRelativoAnchoConAjusteVerticalSuperior>().altoReferenciaPantallaCompletaSegunLaCamara = 1024;
-			cabecera.AddComponent<PadresTextosCabecera>().literalTitulo = cabecera.Texto("LiteralTitulo");
-			GameObject home = cabecera.BotonTap("Home", -320, 0, 100, 100);
+			cabecera.AddComponent<PadresTextosCabecera>().literalTitulo = cabecera.Texto("LiteralTitulo", 0, 452);
+			GameObject home = cabecera.BotonTap("Home", -320, 452, 100, 100);
 			home.AddComponent<PosicionRelativaAncho>();
 			ControlMenuIrHome irHome = cabecera.AddComponent<ControlMenuIrHome>();
 			irHome.controlFadeInOut = fundido;
 			irHome.home = home;
 
 			// 2600 de contenido bajo el borde superior de la pantalla
-			GameObject pagina = Piezas.Objeto("Pagina");
+			GameObject contenido = Piezas.Objeto("Contenido");
+			contenido.AddComponent<ZoomRelativoAncho>().altoReposicionarArriba = 1024;
+			GameObject pagina = contenido.Hijo("Pagina");
 			BoxCollider caja = pagina.AddComponent<BoxCollider>();
 			caja.size = new Vector3(768, 2600, 1);
 			caja.center = new Vector3(0, 512 - 1300, 0);
@@ -215,7 +219,7 @@ namespace Anfitrion {
 			paginacion.altoReferenciaPantallaCompletaSegunLaCamara = 1024;
 			paginacion.altoReferenciaContenidoSegunLaCamara = 2600;
 			paginacion.camaraContenido = camara;
-			pagina.Plano(foto, 0, 250).AddComponent<ZoomRelativoAncho>();
+			pagina.Plano(foto, 0, 250);
 
 			PadresTextosContenido textos = pagina.AddComponent<PadresTextosContenido>();
 			float y = -600;
@@ -244,6 +248,7 @@ namespace Anfitrion {
 			ControlMenuConfig control = menu.AddComponent<ControlMenuConfig>();
 			control.controlFadeInOut = fundido;
 			control.home = menu.BotonTap("Home", -300, 430);
+			control.home.AddComponent<PosicionRelativaAncho>();
 			control.reset = menu.BotonTap("Reset", 0, 100, 300, 120);
 			control.desbloquear = menu.BotonTap("Desbloquear", 0, -100, 300, 120);
 		}

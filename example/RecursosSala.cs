@@ -208,7 +208,7 @@ namespace Anfitrion {
 			if (nivel % 2 == 1) {
 				GameObject energia = Recursos.Modelo(escenario3D.transform, "EnergiaExtra", 0);
 				energia.transform.localPosition = new Vector3(0.3f, 0.2f, 2.5f) - origen;
-				energia.AddComponent<BoxCollider>();
+				energia.AddComponent<BoxCollider>().size = energia.transform.Find("modelo").localScale;
 				energia.AddComponent<PressGesture>();
 				energia.AddComponent<ControlEnergiaExtra>();
 			}

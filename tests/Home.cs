@@ -61,11 +61,23 @@ public class Home : PruebaMotor {
 		Motor.Esperar(0.6f);
 		Assert.Equal("98-0-pares-iPad", Application.loadedLevelName);
 
+		// En un teléfono, los botones de las esquinas siguen en la pantalla
 		Arrancar("2-home", SystemLanguage.Spanish, 640, 1136, 326);
 		VerMenu();
 		Ordenes.Ejecutar("mantener /Menu/ForParents 3");
 		Motor.Esperar(0.6f);
 		Assert.Equal("98-1-pares-iPhone", Application.loadedLevelName);
+		Motor.Esperar(0.5f);
+		Ordenes.Ejecutar("tocar /Cabecera/Home");
+		Motor.Esperar(0.6f);
+		Assert.Equal("2-home", Application.loadedLevelName);
+		VerMenu();
+		Ordenes.Ejecutar("mantener /Menu/Config 3");
+		Motor.Esperar(1.5f);
+		Assert.Equal("99-config", Application.loadedLevelName);
+		Ordenes.Ejecutar("tocar /Menu/Home");
+		Motor.Esperar(0.6f);
+		Assert.Equal("2-home", Application.loadedLevelName);
 	}
 
 	[Fact]
@@ -118,9 +130,9 @@ public class Home : PruebaMotor {
 		Arrancar("98-0-pares-iPad", SystemLanguage.Catalan);
 		Motor.Esperar(1);
 		Assert.Equal("Per a pares", GameObject.Find("/Cabecera/LiteralTitulo").GetComponent<TextMesh>().text);
-		Assert.Equal("Privacitat", GameObject.Find("/Pagina/LiteralAPrivacitatTitulo").GetComponent<TextMesh>().text);
+		Assert.Equal("Privacitat", GameObject.Find("/Contenido/Pagina/LiteralAPrivacitatTitulo").GetComponent<TextMesh>().text);
 		foreach (string boton in new[] { "BotonValoraEnAppStore", "BotonComparte", "BotonDallelor", "BotonTwitter", "BotonFacebook", "BotonBrabera", "BotonMoms", "BotonPrivacidad" }) {
-			Ordenes.Ejecutar("tocar /Pagina/" + boton);
+			Ordenes.Ejecutar("tocar /Contenido/Pagina/" + boton);
 		}
 		Assert.Equal(9, Salida.Split("[url] ").Length);
 		Assert.Contains("[url] http://itunes.apple.com/app/id000000001", Salida);
@@ -134,23 +146,26 @@ public class Home : PruebaMotor {
 
 	[Fact]
 	public void LaPaginaDePadresNoPasaDeSusLimitesYVuelveDentroAlSoltar() {
-		Arrancar("98-1-pares-iPhone");
+		// En un teléfono alto la página se ajusta al ancho con su borde de arriba en su sitio
+		Arrancar("98-1-pares-iPhone", SystemLanguage.English, 1080, 1920, 400);
 		Motor.Esperar(1);
-		Transform pagina = GameObject.Find("/Pagina").transform;
+		Transform pagina = GameObject.Find("/Contenido/Pagina").transform;
+		Assert.Equal(128, pagina.position.y, 1);
 
 		// Hacia abajo desde el principio cede poco y vuelve al principio
 		Ordenes.Ejecutar("arrastrar 384 700 384 200");
-		Assert.InRange(pagina.position.y, -150, -120);
+		Assert.InRange(pagina.position.y, 50, 80);
 		Motor.Esperar(1);
-		Assert.Equal(0, pagina.position.y);
+		Assert.Equal(128, pagina.position.y, 1);
 
-		// Un deslizamiento la lanza hacia arriba, hasta el final del contenido como mucho
+		// Un deslizamiento la lanza hacia arriba, hasta el final del contenido, donde se ve el último texto
 		Ordenes.Ejecutar("deslizar 384 100 0 800");
 		Motor.Esperar(1);
-		Assert.Equal(1576, pagina.position.y);
+		Assert.Equal(1054, pagina.position.y, 1);
+		Assert.InRange(GameObject.Find("/Contenido/Pagina/LiteralAPrivacitatBoton").transform.position.y, -512, -300);
 		Ordenes.Ejecutar("arrastrar 384 200 384 900");
-		Assert.InRange(pagina.position.y, 1576, 1576 + 308);
+		Assert.InRange(pagina.position.y, 1054, 1054 + 410);
 		Motor.Esperar(1);
-		Assert.Equal(1576, pagina.position.y);
+		Assert.Equal(1054, pagina.position.y, 1);
 	}
 }

@@ -94,6 +94,11 @@ public class Recibidor : PruebaMotor {
 		Ordenes.Ejecutar("deslizar 500 500 -300 0");
 		Motor.Esperar(3);
 		Assert.Equal(0, Giro(), 1);
+
+		// Y desde el recibidor se vuelve a home
+		Ordenes.Ejecutar("tocar /Menu/Home");
+		Motor.Esperar(0.6f);
+		Assert.Equal("2-home", Application.loadedLevelName);
 	}
 
 	[Fact]

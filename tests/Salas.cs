@@ -66,6 +66,12 @@ public class Salas : PruebaMotor {
 		Vector3 antes = GameObject.Find(S + "libro").transform.localPosition;
 		Motor.Esperar(0.5f);
 		Assert.NotEqual(antes, GameObject.Find(S + "libro").transform.localPosition);
+
+		// La energía extra no tapa la pieza de al lado
+		Transform zapato = GameObject.Find(P + "zapato").transform;
+		Colocar("zapato");
+		Assert.Equal("ObjetosOk", zapato.parent.name);
+		Assert.True(Activo(P + "EnergiaExtra"));
 	}
 
 	[Fact]
