@@ -200,11 +200,7 @@ namespace Anfitrion {
 			GameObject cabecera = Piezas.Objeto("Cabecera", null, 0, 0, -20);
 			cabecera.AddComponent<ZoomRelativoAnchoConAjusteVerticalSuperior>().altoReferenciaPantallaCompletaSegunLaCamara = 1024;
 			cabecera.AddComponent<PadresTextosCabecera>().literalTitulo = cabecera.Texto("LiteralTitulo", 0, 452);
-			GameObject home = cabecera.BotonTap("Home", -320, 452, 100, 100);
-			home.AddComponent<PosicionRelativaAncho>();
-			ControlMenuIrHome irHome = cabecera.AddComponent<ControlMenuIrHome>();
-			irHome.controlFadeInOut = fundido;
-			irHome.home = home;
+			cabecera.BotonIrHome(fundido, -320, 452);
 
 			// 2600 de contenido bajo el borde superior de la pantalla
 			GameObject contenido = Piezas.Objeto("Contenido");

@@ -87,11 +87,7 @@ namespace Anfitrion {
 			control.irMontarCocina = menu.BotonTap("IrMontarCocina", 0, -460, 100, 100);
 			control.irDesmontarComedor = menu.BotonTap("IrDesmontarComedor", 250, -350, 100, 100);
 			control.irMontarComedor = menu.BotonTap("IrMontarComedor", 250, -460, 100, 100);
-			GameObject home = menu.BotonTap("Home", -320, 450, 100, 100);
-			home.AddComponent<PosicionRelativaAncho>();
-			ControlMenuIrHome irHome = menu.AddComponent<ControlMenuIrHome>();
-			irHome.controlFadeInOut = fundido;
-			irHome.home = home;
+			menu.BotonIrHome(fundido, -320, 450);
 
 			ControlMoverCamaraRecibidor3D mover = giro.AddComponent<ControlMoverCamaraRecibidor3D>();
 			mover.envoltorioEscenario3D = envoltorio;

@@ -56,6 +56,18 @@ namespace Anfitrion {
 			return boton;
 		}
 
+		/// <summary>
+		/// Un botón de home en la esquina, que se acerca al borde según el ancho de la pantalla, con
+		/// su ControlMenuIrHome en el padre.
+		/// </summary>
+		public static void BotonIrHome(this GameObject padre, ControlFadeInOut fundido, float x, float y) {
+			GameObject home = padre.BotonTap("Home", x, y, 100, 100);
+			home.AddComponent<PosicionRelativaAncho>();
+			ControlMenuIrHome irHome = padre.AddComponent<ControlMenuIrHome>();
+			irHome.controlFadeInOut = fundido;
+			irHome.home = home;
+		}
+
 		public static TextMesh Texto(this GameObject padre, string nombre, float x = 0, float y = 0) {
 			return Objeto(nombre, padre.transform, x, y, -1).AddComponent<TextMesh>();
 		}

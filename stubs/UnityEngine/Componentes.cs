@@ -311,10 +311,8 @@ namespace UnityEngine {
 		public void Play(bool conHijos = true) {
 			reproduciendo = true;
 			if (conHijos) {
-				foreach (Transform hijo in transform) {
-					foreach (ParticleSystem particulas in hijo.GetComponentsInChildren<ParticleSystem>()) {
-						particulas.reproduciendo = true;
-					}
+				foreach (ParticleSystem particulas in GetComponentsInChildren<ParticleSystem>()) {
+					particulas.reproduciendo = true;
 				}
 			}
 		}
