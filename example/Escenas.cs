@@ -168,8 +168,7 @@ namespace Anfitrion {
 			ControlMenuHome control = menu.AddComponent<ControlMenuHome>();
 			control.controlFadeInOut = fundido;
 			control.play = menu.BotonTap("Play", 0, -120, 300, 300);
-			control.config = menu.BotonMantener("Config", 320, 450, 3);
-			control.config.AddComponent<PosicionRelativaAncho>();
+			control.config = menu.BotonMantener("Config", 320, 450, 3).EnEsquina();
 
 			control.forParents = menu.BotonMantener("ForParents", 0, 600, 3, typeof(TapGesture));
 			control.forParents.AddComponent<MostrarBotonForParents>();
@@ -243,8 +242,7 @@ namespace Anfitrion {
 			GameObject menu = Piezas.Objeto("Menu");
 			ControlMenuConfig control = menu.AddComponent<ControlMenuConfig>();
 			control.controlFadeInOut = fundido;
-			control.home = menu.BotonTap("Home", -300, 430);
-			control.home.AddComponent<PosicionRelativaAncho>();
+			control.home = menu.BotonTap("Home", -300, 430).EnEsquina();
 			control.reset = menu.BotonTap("Reset", 0, 100, 300, 120);
 			control.desbloquear = menu.BotonTap("Desbloquear", 0, -100, 300, 120);
 		}

@@ -26,7 +26,7 @@ namespace Anfitrion {
 			GameObject menu = Menu(out fundido);
 			ControlMenuDistribuidorTipoJuego control = menu.AddComponent<ControlMenuDistribuidorTipoJuego>();
 			control.controlFadeInOut = fundido;
-			control.home = menu.BotonTap("Home", -320, 450, 100, 100);
+			control.home = menu.BotonTap("Home", -320, 450, 100, 100).EnEsquina();
 			control.playDesmonta = menu.BotonTap("PlayDesmonta", 0, 150, 300, 200);
 			control.literalDesmonta = control.playDesmonta.Texto("LiteralDesmonta");
 			control.playMonta = menu.BotonTap("PlayMonta", 0, -150, 300, 200);
@@ -38,7 +38,7 @@ namespace Anfitrion {
 			GameObject menu = Menu(out fundido);
 			ControlMenuSeleccionEscenario control = menu.AddComponent<ControlMenuSeleccionEscenario>();
 			control.controlFadeInOut = fundido;
-			control.atras = menu.BotonTap("Atras", -320, 450, 100, 100);
+			control.atras = menu.BotonTap("Atras", -320, 450, 100, 100).EnEsquina();
 			control.escenarios = new GameObject[] {
 				menu.BotonTap("Escenario-0-Habitacion", 0, 250, 400, 200),
 				menu.BotonTap("Escenario-1-Cocina", 0, 0, 400, 200),
@@ -79,8 +79,8 @@ namespace Anfitrion {
 			envoltorio.transform.localPosition = new Vector3(0, 0, 100);
 			ControlMenuRecibidor control = menu.AddComponent<ControlMenuRecibidor>();
 			control.controlFadeInOut = fundido;
-			control.irDer = menu.BotonTap("IrDer", 320, 0, 100, 150);
-			control.irIzq = menu.BotonTap("IrIzq", -320, 0, 100, 150);
+			control.irDer = menu.BotonTap("IrDer", 320, 0, 100, 150).EnEsquina();
+			control.irIzq = menu.BotonTap("IrIzq", -320, 0, 100, 150).EnEsquina();
 			control.irDesmontarHabitacion = menu.BotonTap("IrDesmontarHabitacion", -250, -350, 100, 100);
 			control.irMontarHabitacion = menu.BotonTap("IrMontarHabitacion", -250, -460, 100, 100);
 			control.irDesmontarCocina = menu.BotonTap("IrDesmontarCocina", 0, -350, 100, 100);

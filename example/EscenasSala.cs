@@ -83,7 +83,7 @@ namespace Anfitrion {
 		static GameObject Menus(ControlFadeInOut fundido, Camera camaraMenu, ControlCargarPuzzle cargar) {
 			GameObject menu = Piezas.Objeto("Menu");
 
-			GameObject energia = menu.Hijo("MenuEnergia", -300, 450, -10);
+			GameObject energia = menu.Hijo("MenuEnergia", -300, 450, -10).EnEsquina();
 			ControlMenuEnergia controlEnergia = energia.AddComponent<ControlMenuEnergia>();
 			controlEnergia.menuCamera = camaraMenu;
 			controlEnergia.simboloEnergia = energia.Plano("SimboloEnergia");
@@ -125,7 +125,7 @@ namespace Anfitrion {
 			atras.controlFadeInOut = fundido;
 			atras.atras = menu.BotonTap("Atras", -320, -450, 100, 100);
 			atras.atras.AddComponent<PosicionRelativaAnchoPantallaYLinterna>();
-			menu.BotonTap("ObtenerXML", 320, -450, 100, 100).AddComponent<MostrarXMLMonstruo>();
+			menu.BotonTap("ObtenerXML", 320, -450, 100, 100).EnEsquina().AddComponent<MostrarXMLMonstruo>();
 			return menu;
 		}
 

@@ -35,7 +35,7 @@ namespace Anfitrion {
 			ControlMenuSeleccionMonstruo control = Piezas.Objeto("ControlMenu").AddComponent<ControlMenuSeleccionMonstruo>();
 			control.controlFadeInOut = fundido;
 			control.fondo = fondo;
-			control.atras = menu.BotonTap("Atras", -320, 450, 100, 100);
+			control.atras = menu.BotonTap("Atras", -320, 450, 100, 100).EnEsquina();
 			control.paginacionFondoPaginas = paginacion;
 			control.monstruos = monstruos;
 		}
@@ -63,9 +63,9 @@ namespace Anfitrion {
 			control.taparGestosMenus.transform.localPosition = new Vector3(0, 0, -100);
 			control.taparGestosMenus.SetActive(false);
 			control.fondo = fondo;
-			control.atras = menu.BotonTap("Atras", -320, 450, 100, 100);
-			control.botonModoBorrarOn = menu.BotonTap("ModoBorrarOn", 320, 450, 100, 100);
-			control.botonModoBorrarOff = menu.BotonTap("ModoBorrarOff", 320, 450, 100, 100);
+			control.atras = menu.BotonTap("Atras", -320, 450, 100, 100).EnEsquina();
+			control.botonModoBorrarOn = menu.BotonTap("ModoBorrarOn", 320, 450, 100, 100).EnEsquina();
+			control.botonModoBorrarOff = menu.BotonTap("ModoBorrarOff", 320, 450, 100, 100).EnEsquina();
 			control.nuevoMonstruo = paginacion.gameObject.BotonTap("NuevoMonstruo", -180, 250, 320, 220);
 			control.paginacionFondoPaginas = paginacion;
 			control.monstruos = monstruos;

@@ -57,12 +57,18 @@ namespace Anfitrion {
 		}
 
 		/// <summary>
-		/// Un botón de home en la esquina, que se acerca al borde según el ancho de la pantalla, con
-		/// su ControlMenuIrHome en el padre.
+		/// Lo que va en una esquina: se acerca al borde según el ancho de la pantalla.
+		/// </summary>
+		public static GameObject EnEsquina(this GameObject go) {
+			go.AddComponent<PosicionRelativaAncho>();
+			return go;
+		}
+
+		/// <summary>
+		/// Un botón de home en la esquina, con su ControlMenuIrHome en el padre.
 		/// </summary>
 		public static void BotonIrHome(this GameObject padre, ControlFadeInOut fundido, float x, float y) {
-			GameObject home = padre.BotonTap("Home", x, y, 100, 100);
-			home.AddComponent<PosicionRelativaAncho>();
+			GameObject home = padre.BotonTap("Home", x, y, 100, 100).EnEsquina();
 			ControlMenuIrHome irHome = padre.AddComponent<ControlMenuIrHome>();
 			irHome.controlFadeInOut = fundido;
 			irHome.home = home;

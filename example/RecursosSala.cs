@@ -144,7 +144,9 @@ namespace Anfitrion {
 			GameObject escenario3D = objetos.Hijo("ObjetosEscenario3D", PosicionObjetosEscenario3D.x, PosicionObjetosEscenario3D.y);
 			GameObject ok = objetos.Hijo("ObjetosOk", PosicionSombras.x, PosicionSombras.y);
 			ok.layer = 9;
-			ok.Hijo("ZonaMovimientoObjetos").Inactivo();
+			// Su caja, apagada, ni se guarda como pieza ni tapa los dedos
+			GameObject zonaMovimiento = ok.Hijo("ZonaMovimientoObjetos").Inactivo();
+			zonaMovimiento.AddComponent<BoxCollider>().enabled = false;
 			Vector3 origen = PosicionZonaObjetos + PosicionObjetosEscenario3D;
 			foreach (string contenedor in new[] { "_ObjetosCajones", "_ObjetosPuertas", "_ObjetosCojines" }) {
 				escenario3D.Hijo(contenedor);

@@ -43,7 +43,7 @@ public class Home : PruebaMotor {
 	}
 
 	[Fact]
-	public void ParaPadresEnseñaSusInstruccionesYSuPulsacionLargaVaSegunLaPantalla() {
+	public void ParaPadresEnseñaSusInstruccionesYSuPulsacionLargaAbreLaPaginaDePadres() {
 		Arrancar("2-home", SystemLanguage.Spanish);
 		VerMenu();
 		Assert.Equal("para padres", GameObject.Find("/Menu/ForParents/LiteralTitulo").GetComponent<TextMesh>().text);
@@ -60,8 +60,11 @@ public class Home : PruebaMotor {
 		Ordenes.Ejecutar("mantener /Menu/ForParents 3");
 		Motor.Esperar(0.6f);
 		Assert.Equal("98-0-pares-iPad", Application.loadedLevelName);
+	}
 
-		// En un teléfono, los botones de las esquinas siguen en la pantalla
+	[Fact]
+	public void EnUnTelefonoLosBotonesDeLasEsquinasSiguenEnLaPantalla() {
+		// En un teléfono, para padres abre su página de teléfono
 		Arrancar("2-home", SystemLanguage.Spanish, 640, 1136, 326);
 		VerMenu();
 		Ordenes.Ejecutar("mantener /Menu/ForParents 3");
@@ -78,6 +81,44 @@ public class Home : PruebaMotor {
 		Ordenes.Ejecutar("tocar /Menu/Home");
 		Motor.Esperar(0.6f);
 		Assert.Equal("2-home", Application.loadedLevelName);
+
+		// En uno alto, los de los menús y las flechas del recibidor
+		const string Hall = "4-Recibidor (seleccion escenario y tipo juego)";
+		foreach (string[] caso in new[] {
+				new[] { "3-distribuidor_tipo_juego", "Home", "2-home" },
+				new[] { "4-seleccion_escenario", "Atras", "3-distribuidor_tipo_juego" },
+				new[] { "5-0-seleccion_monstruo-desmontar", "Atras", Hall },
+				new[] { "5-1-seleccion_monstruo-montar", "Atras", Hall } }) {
+			Arrancar(caso[0], SystemLanguage.English, 1080, 1920, 400);
+			Motor.Esperar(1);
+			Ordenes.Ejecutar("tocar /Menu/" + caso[1]);
+			Motor.Esperar(1.6f);
+			Assert.Equal(caso[2], Application.loadedLevelName);
+		}
+		Transform giro = GameObject.Find("/Escenario3D/GiroCamara").transform;
+		Ordenes.Ejecutar("tocar /Menu/IrDer");
+		Motor.Esperar(2);
+		Assert.Equal(0, giro.eulerAngles.y, 1);
+		Ordenes.Ejecutar("tocar /Menu/IrIzq");
+		Motor.Esperar(2);
+		Assert.Equal(270, giro.eulerAngles.y, 1);
+
+		// El modo borrar se enciende y se apaga, y en la sala se ven la energía y el XML
+		Arrancar("5-1-seleccion_monstruo-montar", SystemLanguage.English, 1080, 1920, 400);
+		Motor.Esperar(1);
+		Ordenes.Ejecutar("tocar /Menu/ModoBorrarOn");
+		Assert.True(Activo("/Menu/ModoBorrarOff"));
+		Ordenes.Ejecutar("tocar /Menu/ModoBorrarOff");
+		Assert.True(Activo("/Menu/ModoBorrarOn"));
+		Ordenes.Ejecutar("tocar /Menu/FondoPaginas/NuevoMonstruo");
+		Motor.Esperar(1.5f);
+		Ordenes.Ejecutar("tocar /Menu/ObtenerXML");
+		Assert.Contains("<PiezasMonstruoUsuario", Salida);
+		Ordenes.Ejecutar("tocar /Menu/ObtenerXML");
+		Arrancar("6-0-Habitacion", SystemLanguage.English, 1080, 1920, 400);
+		Motor.Esperar(8);
+		Ordenes.PuntoDe("/Menu/MenuEnergia/SimboloEnergia");
+		Assert.Equal("10", GameObject.Find("/Menu/MenuEnergia/LiteralEnergia").GetComponent<TextMesh>().text);
 	}
 
 	[Fact]

@@ -72,10 +72,10 @@ public class Montar : PruebaMotor {
 		Transform cargada = GameObject.Find(O + "taza").transform;
 		Assert.Equal(taza, cargada.localPosition);
 		Assert.Equal(9, cargada.gameObject.layer);
+		// Volver en cuanto se suelta también guarda
 		Ordenes.Ejecutar("arrastrar " + O + "taza 240 340");
 		Vector3 movida = cargada.localPosition;
 		Assert.NotEqual(taza, movida);
-		Motor.Esperar(1.5f);
 		Ordenes.Ejecutar("tocar /Menu/Atras");
 		Motor.Esperar(1.5f);
 		monstruos = MonstruosGuardados();
