@@ -190,9 +190,6 @@ public class ControlMenuEnergia : MonoBehaviour {
         simboloEnergia.SetActive(true);
         literalEnergia.gameObject.SetActive(true);
         parapadeoPilaActivo = false;
-        // Blinking is allowed again on exit so the next low-energy stretch can blink; the stop
-        // call that cleared it has already taken effect by then.
-        permitirParpadeoPila = true;
     }
 	
 	//-----------------------------------

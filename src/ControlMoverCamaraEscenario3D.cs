@@ -325,8 +325,9 @@ public class ControlMoverCamaraEscenario3D : MonoBehaviour
     public bool liberarBloqueoMovimientoEnEscenario3D(float retardoMovimientoLinterna = 0)
     {
         // Each bloquear call must be matched by one liberar call. Movement resumes only when the
-        // counter returns exactly to zero.
-        numBloqueosMovimientoEnEscenario3D--;
+        // counter returns to zero. A puzzle load clears every block, so a release that comes
+        // after it leaves the counter at zero.
+        numBloqueosMovimientoEnEscenario3D = Mathf.Max(0, numBloqueosMovimientoEnEscenario3D - 1);
         permitirMovimientoEnEscenario3D = (numBloqueosMovimientoEnEscenario3D == 0);
 
         retardarMovimientoLinterna(retardoMovimientoLinterna);

@@ -104,8 +104,8 @@ public class ControlMoverCamaraRecibidor3D : MonoBehaviour
         if (Physics.Raycast(rayo, out hit, 100, zonasDinamicasEscenario3DMask))
         {
             GameObject sonidoBoton = null;
-            // sonidoBoton is read after the switch, so a sound set later inside an auth callback
-            // is not played by this tap.
+            // sonidoBoton is read after the switch. The premium rooms play it from their auth
+            // callback instead, which may answer after this tap.
             switch (hit.collider.transform.gameObject.name)
             {
                 case "Ir-0-Habitacion":
@@ -117,7 +117,7 @@ public class ControlMoverCamaraRecibidor3D : MonoBehaviour
                     {
                         if (isPremium)
                         {
-                            sonidoBoton = GameObject.Find(@"/Sonidos/GUI_In");
+                            GameObject.Find(@"/Sonidos/GUI_In").GetComponent<AudioSource>().Play();
                             controlMenuRecibidor.IrJuegoDesmontarEnEscenario(1);
                         }
                     };
@@ -138,7 +138,7 @@ public class ControlMoverCamaraRecibidor3D : MonoBehaviour
                     {
                         if (isPremium)
                         {
-                            sonidoBoton = GameObject.Find(@"/Sonidos/GUI_In");
+                            GameObject.Find(@"/Sonidos/GUI_In").GetComponent<AudioSource>().Play();
                             controlMenuRecibidor.IrJuegoDesmontarEnEscenario(2);
                         }
                     };

@@ -149,9 +149,12 @@ public class ControlPiezaPuzzle : MonoBehaviour {
 
         DatosPuzzle datosPuzzle = GameObject.Find("/ZonaObjetos/Puzzle").GetComponent<DatosPuzzle>();
      
-        // The multiplication happens once per Start, so the inspector value is a base that the
-        // puzzle-wide factor scales.
-        factorEscalaEscenarioPuzzle *= datosPuzzle.factorIncrementoEscalaEscenarioPuzzle;
+        // The inspector value is a base that the puzzle-wide factor scales. A clone left in the
+        // scene by ObjetoDeEscenarioAPuzzle already carries the scaled value, so it is not scaled
+        // again.
+        if (! efectoReponerObjetoClonadoActivo){
+            factorEscalaEscenarioPuzzle *= datosPuzzle.factorIncrementoEscalaEscenarioPuzzle;
+        }
      
         if (forzarMaxTiempoAcumuladoRevisarVolverEscenario3DPermitiendoRepesca >= 0){
             maxTiempoAcumuladoRevisarVolverEscenario3DPermitiendoRepesca = forzarMaxTiempoAcumuladoRevisarVolverEscenario3DPermitiendoRepesca;

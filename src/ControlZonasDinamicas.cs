@@ -43,6 +43,10 @@ public class ControlZonasDinamicas : MonoBehaviour {
 	/// last zone clicked during a close gets opened.
 	/// </summary>
 	DatosAbrirCerrarZona datosZonaPendienteAbrir;
+	/// <summary>
+	/// The automatic close of the last cushion opened. Opening a cushion again replaces it.
+	/// </summary>
+	Coroutine cerrarCojinProgramado;
 
 	
 	// Use this for initialization
@@ -419,9 +423,12 @@ public class ControlZonasDinamicas : MonoBehaviour {
 			
 			//CONTROL ZONAS DINAMICAS-COJINES
 			//hago que luego se cierren solos como ocurre con los cajones y puertas
-			StartCoroutine(ProgramarCerrarZona(datosZonaPendienteAbrir.zona, datosZonaPendienteAbrir.duracionTween+1));
+			if(cerrarCojinProgramado!=null)
+				StopCoroutine(cerrarCojinProgramado);
+			cerrarCojinProgramado=StartCoroutine(ProgramarCerrarZona(datosZonaPendienteAbrir.zona, datosZonaPendienteAbrir.duracionTween+1));
 			// Cushions shut on their own after the open time plus one second, e.g. 0.8 + 1 = 1.8 s
-			// after the click.
+			// after the click. The timer of an earlier opening is stopped first, so it cannot shut
+			// the cushion once it has been reopened.
 			break;
 		default:
 			Debug.Log("*** ERROR *** datosZonaPendienteAbrir.tipoZona="+datosZonaPendienteAbrir.tipoZona+" no esta contemplado");

@@ -53,7 +53,7 @@ public class PaginacionFondoPaginas : MonoBehaviour {
 		// zero unless assigned elsewhere.
 		if (zoomRelativoAncho) {
 			anchoPagTrasZoom = anchoPag * transform.localScale.x;
-			altoPagTrasZoom = altoPag / transform.localScale.y;
+			altoPagTrasZoom = altoPag * transform.localScale.y;
 		}
 
 		// Collider spans every page in local units so a pan can start anywhere on the strip;
@@ -61,7 +61,7 @@ public class PaginacionFondoPaginas : MonoBehaviour {
 		// 2304, centre 768.
 		fondoPaginasBoxCollider.size = new Vector3(anchoPag * numPaginas, altoPagTrasZoom, 1);
 		fondoPaginasBoxCollider.center = new Vector3((anchoPag * numPaginas / 2) - (anchoPag / 2), 0, 0);
-		numPagActual = Mathf.FloorToInt(transform.position.x / anchoPagTrasZoom);
+		numPagActual = Mathf.FloorToInt(-transform.position.x / anchoPagTrasZoom);
 		
 		paginacionNumPagina.InicializarPaginacion(numPaginas, numPagActual);
 		IrPagina(numPagDestino, 0);
@@ -141,10 +141,10 @@ public class PaginacionFondoPaginas : MonoBehaviour {
 			panSobreElPrimerToqueWorldDeltaPosition = camaraMenu.ScreenToWorldPoint (new Vector3(panSobreElPrimerToquePositionActualObjeto.x, 0, 0)) - 
 				camaraMenu.ScreenToWorldPoint (new Vector3(panSobreElPrimerToquePositionAnteriorObjeto.x, 0, 0));
 			// Past the first or last page the step is reduced to its square root for a rubber-band
-			// feel. Example: a 16 unit step becomes 4.
+			// feel, and a step under one unit is kept as it is. Example: a 16 unit step becomes 4.
 			if ( (transform.localPosition.x + panSobreElPrimerToqueWorldDeltaPosition.x > 0) || 
 				(transform.localPosition.x + panSobreElPrimerToqueWorldDeltaPosition.x < -(numPaginas -1) * anchoPagTrasZoom) ) {
-				panSobreElPrimerToqueWorldDeltaPosition.x = Mathf.Sign(panSobreElPrimerToqueWorldDeltaPosition.x) * Mathf.Sqrt(Mathf.Abs(panSobreElPrimerToqueWorldDeltaPosition.x));
+				panSobreElPrimerToqueWorldDeltaPosition.x = Mathf.Sign(panSobreElPrimerToqueWorldDeltaPosition.x) * Mathf.Min(Mathf.Abs(panSobreElPrimerToqueWorldDeltaPosition.x), Mathf.Sqrt(Mathf.Abs(panSobreElPrimerToqueWorldDeltaPosition.x)));
 			}
 			transform.localPosition = transform.localPosition + panSobreElPrimerToqueWorldDeltaPosition;
 

@@ -81,10 +81,11 @@ public class SimpleDragObjeto : MonoBehaviour
             }
         }
 
-        // The shadow must exist before ComprobarPiezaPosOk reads its position, and murcielagos
-        // must be found first because a snap here plays it. A piece that starts on its target
-        // snaps at startup.
+        // The shadow must exist and sit under the piece before ComprobarPiezaPosOk reads its
+        // position, and murcielagos must be found first because a snap here plays it. A piece that
+        // starts on its target snaps at startup.
         GenerarSombraKoObjeto();        
+        ColocarSombraKoObjetoRespectoContenedorObjetosOk();
         murcielagos = GameObject.Find("Murcielagos").GetComponent<ParticleSystem>();
         ComprobarPiezaPosOk();
         sombraKoObjeto.gameObject.SetActive(false);

@@ -10,10 +10,11 @@ public class Montar : PruebaMotor {
 
 	/// <summary>
 	/// Del recibidor a los monstruos del usuario de la habitación, y de la lista al monstruo nuevo
-	/// o al de ese botón.
+	/// o al de ese botón. El puzzle de montar puede agrandar sus piezas.
 	/// </summary>
-	void AbrirMonstruo(string boton) {
+	void AbrirMonstruo(string boton, float factorEscala = 1) {
 		ArrancarJuego("4-Recibidor (seleccion escenario y tipo juego)");
+		((GameObject)Resources.Load("Puzzles/Habitacion/Puzzle-1")).GetComponent<DatosPuzzle>().factorIncrementoEscalaEscenarioPuzzle = factorEscala;
 		Motor.Esperar(1);
 		Ordenes.Ejecutar("tocar /Menu/IrMontarHabitacion");
 		Motor.Esperar(1.5f);
@@ -90,6 +91,29 @@ public class Montar : PruebaMotor {
 		Assert.Equal(movida, leida.localPosition);
 		Assert.Equal(escala, leida.localScale);
 		Assert.NotEqual(Vector3.zero, escala);
+	}
+
+	/// <summary>
+	/// Pone un dedo en la pieza y devuelve el tamaño que tiene levantada; el dedo sigue puesto.
+	/// </summary>
+	static Vector3 Levantar(Transform pieza, out int dedo) {
+		dedo = TouchScript.TouchManager.Instance.PonerDedo(Ordenes.PuntoDe(Motor.Ruta(pieza.gameObject)));
+		Motor.Frame();
+		return pieza.localScale;
+	}
+
+	[Fact]
+	public void LaCopiaQueQuedaEnLaSalaSeLevantaDelTamañoDeLaPieza() {
+		AbrirMonstruo("NuevoMonstruo", 1.5f);
+		int dedo;
+		Vector3 levantada = Levantar(GameObject.Find(P + "taza").transform, out dedo);
+		Assert.Equal(0.285f, levantada.x, 3);
+		TouchScript.TouchManager.Instance.MoverDedo(dedo, new Vector2(260, 300));
+		Motor.Frame();
+		TouchScript.TouchManager.Instance.LevantarDedo(dedo);
+		Motor.Esperar(2);
+		Assert.Equal(levantada, Levantar(GameObject.Find(P + "taza").transform, out dedo));
+		TouchScript.TouchManager.Instance.LevantarDedo(dedo);
 	}
 
 	[Fact]

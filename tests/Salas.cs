@@ -239,6 +239,17 @@ public class Salas : PruebaMotor {
 		}
 		Motor.Esperar(2);
 		Assert.Equal(147.5f, camara.eulerAngles.y, 1);
+
+		// Un bloqueo que la carga del puzzle ya quitó no deja la cámara parada cuando se libera
+		ControlMoverCamaraEscenario3D control = camara.GetComponent<ControlMoverCamaraEscenario3D>();
+		control.bloquearMovimientoEnEscenario3D();
+		GameObject.Find("/CargarPuzzle").GetComponent<ControlCargarPuzzle>().CargarNivelActual();
+		control.liberarBloqueoMovimientoEnEscenario3D();
+		Motor.Esperar(2);
+		float giro = camara.eulerAngles.y;
+		Ordenes.Ejecutar("arrastrar 700 300 60 300");
+		Motor.Esperar(2);
+		Assert.NotEqual(giro, camara.eulerAngles.y, 1);
 	}
 
 	[Fact]
@@ -281,6 +292,17 @@ public class Salas : PruebaMotor {
 		Motor.Esperar(0.6f);
 		Assert.NotEqual(cerrado, cojin.localPosition);
 		Motor.Esperar(2);
+		Assert.Equal(cerrado, cojin.localPosition);
+		// Cerrado con un toque y abierto otra vez, se cierra a su tiempo y no al de la vez anterior
+		Ordenes.Ejecutar("tocar " + Z + "sillon-cojin");
+		Motor.Esperar(0.6f);
+		Ordenes.Ejecutar("tocar " + Z + "sillon-cojin");
+		Motor.Esperar(0.6f);
+		Assert.Equal(cerrado, cojin.localPosition);
+		Ordenes.Ejecutar("tocar " + Z + "sillon-cojin");
+		Motor.Esperar(1.2f);
+		Assert.NotEqual(cerrado, cojin.localPosition);
+		Motor.Esperar(1.5f);
 		Assert.Equal(cerrado, cojin.localPosition);
 	}
 

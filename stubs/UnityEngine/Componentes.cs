@@ -237,6 +237,8 @@ namespace UnityEngine {
 
 		public void SetPixel(int x, int y, Color color) { }
 
+		public void Apply() { }
+
 		public bool LoadImage(byte[] datos) {
 			this.datos = datos;
 			return datos.Length > 0;

@@ -537,10 +537,14 @@ namespace UnityEngine {
 		internal static void PararCorrutinas(MonoBehaviour mb, string nombre) {
 			foreach (Coroutine c in corrutinas.ToArray()) {
 				if (c.propietario == (object)mb && (nombre == null || c.nombre == nombre)) {
-					c.terminada = true;
-					corrutinas.Remove(c);
+					PararCorrutina(c);
 				}
 			}
+		}
+
+		internal static void PararCorrutina(Coroutine c) {
+			c.terminada = true;
+			corrutinas.Remove(c);
 		}
 
 		static void AvanzarCorrutinas() {

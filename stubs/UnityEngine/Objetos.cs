@@ -305,6 +305,10 @@ namespace UnityEngine {
 		public void StopCoroutine(string nombreMetodo) {
 			Motor.PararCorrutinas(this, nombreMetodo);
 		}
+
+		public void StopCoroutine(Coroutine rutina) {
+			Motor.PararCorrutina(rutina);
+		}
 	}
 
 	/// <summary>
