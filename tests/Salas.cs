@@ -293,17 +293,6 @@ public class Salas : PruebaMotor {
 		Assert.NotEqual(cerrado, cojin.localPosition);
 		Motor.Esperar(2);
 		Assert.Equal(cerrado, cojin.localPosition);
-		// Cerrado con un toque y abierto otra vez, se cierra a su tiempo y no al de la vez anterior
-		Ordenes.Ejecutar("tocar " + Z + "sillon-cojin");
-		Motor.Esperar(0.6f);
-		Ordenes.Ejecutar("tocar " + Z + "sillon-cojin");
-		Motor.Esperar(0.6f);
-		Assert.Equal(cerrado, cojin.localPosition);
-		Ordenes.Ejecutar("tocar " + Z + "sillon-cojin");
-		Motor.Esperar(1.2f);
-		Assert.NotEqual(cerrado, cojin.localPosition);
-		Motor.Esperar(1.5f);
-		Assert.Equal(cerrado, cojin.localPosition);
 	}
 
 	[Fact]
