@@ -577,15 +577,13 @@ namespace UnityEngine {
 					sigue = actual.MoveNext();
 				} catch (Exception e) {
 					Debug.LogException(e);
-					c.terminada = true;
-					corrutinas.Remove(c);
+					PararCorrutina(c);
 					return;
 				}
 				if (!sigue) {
 					c.pila.Pop();
 					if (c.pila.Count == 0) {
-						c.terminada = true;
-						corrutinas.Remove(c);
+						PararCorrutina(c);
 					}
 					continue;
 				}
