@@ -264,26 +264,26 @@ public class ControlCargarPuzzle : MonoBehaviour {
 	/// </summary>
 	private int ObtenerNumTotalEnergiasExtraDelNivel() {
 		
-		GameObject elemntosEscenario3DSel;
+		GameObject elementosEscenario3DSel;
 		
-		elemntosEscenario3DSel= GameObject.Find("/ZonaObjetos/Puzzle/Objetos/ObjetosEscenario3D/_ObjetosCajones");
+		elementosEscenario3DSel= GameObject.Find("/ZonaObjetos/Puzzle/Objetos/ObjetosEscenario3D/_ObjetosCajones");
 
-		if (elemntosEscenario3DSel!=null ) {
-			foreach (Transform elemento3DTransform in elemntosEscenario3DSel.transform) {
+		if (elementosEscenario3DSel!=null ) {
+			foreach (Transform elemento3DTransform in elementosEscenario3DSel.transform) {
 				elemento3DTransform.gameObject.SetActive(true);
 			}
 		}
 		
-		elemntosEscenario3DSel= GameObject.Find("/ZonaObjetos/Puzzle/Objetos/ObjetosEscenario3D/_ObjetosPuertas");
-		if (elemntosEscenario3DSel!=null ) {
-			foreach (Transform elemento3DTransform in elemntosEscenario3DSel.transform) {
+		elementosEscenario3DSel= GameObject.Find("/ZonaObjetos/Puzzle/Objetos/ObjetosEscenario3D/_ObjetosPuertas");
+		if (elementosEscenario3DSel!=null ) {
+			foreach (Transform elemento3DTransform in elementosEscenario3DSel.transform) {
 				elemento3DTransform.gameObject.SetActive(true);
 			}
 		}
 		
-		elemntosEscenario3DSel= GameObject.Find("/ZonaObjetos/Puzzle/Objetos/ObjetosEscenario3D/_ObjetosCojines");
-		if (elemntosEscenario3DSel!=null ) {
-			foreach (Transform elemento3DTransform in elemntosEscenario3DSel.transform) {
+		elementosEscenario3DSel= GameObject.Find("/ZonaObjetos/Puzzle/Objetos/ObjetosEscenario3D/_ObjetosCojines");
+		if (elementosEscenario3DSel!=null ) {
+			foreach (Transform elemento3DTransform in elementosEscenario3DSel.transform) {
 				elemento3DTransform.gameObject.SetActive(true);
 			}
 		}

@@ -135,7 +135,7 @@ public class ControlMenuEnergia : MonoBehaviour {
 			nextTexturaOffset = new Vector2(0.5f,0.0f);
             // The flag keeps a second blink coroutine from starting each time energy is shown
             // while it stays at 2 or below.
-            if (!parapadeoPilaActivo)
+            if (!parpadeoPilaActivo)
             {
                 StartCoroutine("ProgramarParpadeoPila");
             }
@@ -170,9 +170,9 @@ public class ControlMenuEnergia : MonoBehaviour {
 	//-----------------------------------
 	// Programar ParpadeoPila ultimo nivel
 	//-----------------------------------
-	private bool parapadeoPilaActivo = false;
+	private bool parpadeoPilaActivo = false;
 	IEnumerator ProgramarParpadeoPila(){
-        parapadeoPilaActivo = true;
+        parpadeoPilaActivo = true;
         // The loop only runs while energy is 1 or 2 and blinking is allowed; once energy leaves
         // that range or the meter is stopped, the symbol and number are forced visible again.
         while (nivelEnergia > 0 && nivelEnergia <= 2 && permitirParpadeoPila)
@@ -189,7 +189,7 @@ public class ControlMenuEnergia : MonoBehaviour {
 		}
         simboloEnergia.SetActive(true);
         literalEnergia.gameObject.SetActive(true);
-        parapadeoPilaActivo = false;
+        parpadeoPilaActivo = false;
     }
 	
 	//-----------------------------------

@@ -161,7 +161,7 @@ public class ControlMenuFinPuzzle : MonoBehaviour {
 			// On success the overlay is kept transparent and the content shows at once; on failure
 			// the overlay fades to opaque over 1 s and only then shows the content.
 			AsignarAlphaTaparGestosCapasInferiores(0.0f);
-			MostarContenidoMenuFinPuzzle();
+			MostrarContenidoMenuFinPuzzle();
 		
 			//Activar las estrellas
 			int numEstrellasPositivas = GameObject.Find ("/Menu/MenuEnergia").GetComponent<ControlMenuEnergia>().NumEstrellasPorEnergia();
@@ -184,8 +184,8 @@ public class ControlMenuFinPuzzle : MonoBehaviour {
 		}
 	}
 	
-	//Mostar Contenido
-	private void MostarContenidoMenuFinPuzzle(){
+	//Mostrar Contenido
+	private void MostrarContenidoMenuFinPuzzle(){
 		contenido.SetActive(true);
 	}
 		
@@ -212,7 +212,7 @@ public class ControlMenuFinPuzzle : MonoBehaviour {
 		
 		// The property is tweened by name, so renaming alphaTaparGestosCapasInferiores would break
 		// this fade.
-		HOTween.To(this, 1.0f, new TweenParms().Prop("alphaTaparGestosCapasInferiores", 1.0f).Ease(EaseType.EaseOutQuad).Loops(1).OnUpdate(MostrarAlphaTaparGestosCapasInferiores).OnComplete(MostarContenidoMenuFinPuzzle));
+		HOTween.To(this, 1.0f, new TweenParms().Prop("alphaTaparGestosCapasInferiores", 1.0f).Ease(EaseType.EaseOutQuad).Loops(1).OnUpdate(MostrarAlphaTaparGestosCapasInferiores).OnComplete(MostrarContenidoMenuFinPuzzle));
 	}
 
 	private void MostrarAlphaTaparGestosCapasInferiores(){

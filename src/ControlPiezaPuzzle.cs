@@ -596,7 +596,7 @@ public class ControlPiezaPuzzle : MonoBehaviour {
             transform.position = camaraPuzzle.ScreenToWorldPoint(new Vector3(posDelToqueEnPantalla.x, posDelToqueEnPantalla.y, 0));
             transform.localPosition = new Vector3(transform.localPosition.x, transform.localPosition.y, zPiezaSel);
             
-            // The return destination is the pick-up point at drag depth. AsignarZVolverescenario
+            // The return destination is the pick-up point at drag depth. AsignarZVolverEscenario
             // later replaces only its z.
             posLocalDestinoVolverEscenario3D = transform.localPosition;
 
@@ -722,7 +722,7 @@ public class ControlPiezaPuzzle : MonoBehaviour {
 	private void ObjetoDePuzzleAEscenario() {
         if (objetoEstaColocadoOk == false){
 		    suavizadoVolverEscenario3D = suavizadoInicialVolverEscenario3D;
-            AsignarZVolverescenario();
+            AsignarZVolverEscenario();
             revisarVolverEscenario3D = true;
             tiempoAcumuladoRevisarVolverEscenario3D = 0;
         }
@@ -1116,7 +1116,7 @@ public class ControlPiezaPuzzle : MonoBehaviour {
 
     }
 
-	private void AsignarZVolverescenario(){
+	private void AsignarZVolverEscenario(){
         
         // Despite its name, this holds a z value. It starts at -100 and moves below the deepest
         // puzzle-layer piece at or beyond -100, which sends the returning piece behind those

@@ -12,13 +12,13 @@ public class DatosInicialesSombraOk : MonoBehaviour
 	// Use this for initialization
 	void Start ()
 	{
-		bool estabaEncontenedor = false;
+		bool estabaEnContenedor = false;
 		Transform padreOriginal = null;
 
 		// Throws if the object has no parent, since transform.parent is read without a check.
 		if (transform.parent.name == "Contenedor")
 		{
-			estabaEncontenedor = true;
+			estabaEnContenedor = true;
 			padreOriginal = transform.parent;
 
 			transform.parent = GameObject.Find ("/ZonaObjetos/Puzzle/Sombras/SombrasOk").transform;
@@ -27,7 +27,7 @@ public class DatosInicialesSombraOk : MonoBehaviour
 		localPositionInicial = transform.localPosition;
 		localRotationInicial = transform.localRotation;
 
-		if (estabaEncontenedor)
+		if (estabaEnContenedor)
 		{
 			// Restores the original parent after sampling; reparenting with the parent setter
 			// keeps the world pose, so only the local values differ.

@@ -169,10 +169,10 @@ public class MovimientosAuto : MonoBehaviour
         {
             // Casts follow the order of the OnComplete arguments; changing that order breaks these
             // indexes.
-            float tiemopoMovimiento = (float)((object[])data.parms)[0];
+            float tiempoMovimiento = (float)((object[])data.parms)[0];
             float radioMaxMovimiento = (float)((object[])data.parms)[1];
             float esperaSiguientesMovimientos = (float)((object[])data.parms)[2];
-            LineasAleatorias(tiemopoMovimiento, radioMaxMovimiento, esperaSiguientesMovimientos, esperaSiguientesMovimientos);
+            LineasAleatorias(tiempoMovimiento, radioMaxMovimiento, esperaSiguientesMovimientos, esperaSiguientesMovimientos);
         }
 
 

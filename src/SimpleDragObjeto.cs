@@ -212,10 +212,10 @@ public class SimpleDragObjeto : MonoBehaviour
     }
     private void onRelease(object sender, GestureStateChangeEventArgs gestureStateChangeEventArgs)
     {
-        ReleaseGesture releaseGuesture = (ReleaseGesture)sender;
+        ReleaseGesture releaseGesture = (ReleaseGesture)sender;
         // Only when the last touch lifts, so lifting one finger of a rotate does not send the
         // piece back.
-        if (gestureStateChangeEventArgs.State == TouchScript.Gestures.Gesture.GestureState.Recognized && releaseGuesture.ActiveTouches.Count==0)
+        if (gestureStateChangeEventArgs.State == TouchScript.Gestures.Gesture.GestureState.Recognized && releaseGesture.ActiveTouches.Count==0)
         {            
             ObjetoDePuzzleAEscenario();
             gestoActivo = false;
