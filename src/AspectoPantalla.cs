@@ -51,19 +51,19 @@ public class AspectoPantalla : MonoBehaviour {
 		float factorConversionEscala = FactorConversionEscala();
 		objetoReposicionar.localScale = new Vector3(objetoReposicionar.localScale.x * factorConversionEscala, objetoReposicionar.localScale.y* factorConversionEscala, objetoReposicionar.localScale.z* factorConversionEscala);
 		// Moves up by half the extra height a taller screen shows, in scaled units.
-		float desplazamientoEnX = (altoReferenciaPantallaCompletaSegunLaCamara * FactorAmpliacionContenidoVertical() - altoReferenciaPantallaCompletaSegunLaCamara) / 2 * factorConversionEscala;
-		objetoReposicionar.Translate(0, desplazamientoEnX, 0);	
+		float desplazamientoEnY = (altoReferenciaPantallaCompletaSegunLaCamara * FactorAmpliacionContenidoVertical() - altoReferenciaPantallaCompletaSegunLaCamara) / 2 * factorConversionEscala;
+		objetoReposicionar.Translate(0, desplazamientoEnY, 0);	
 	}
 
 	public static float CmAltoPantalla() {
-		float altoPx;
+		float altoCm;
 		// Screen.dpi can be 0 when unknown, so a fixed 14 cm is used instead.
 		if (Screen.dpi > 1) {
-			altoPx = (float)Screen.height / Screen.dpi * 2.54f;
+			altoCm = (float)Screen.height / Screen.dpi * 2.54f;
 		} else { // Valor emulado aproximado de un BQ Edison 2
-			altoPx = 14;	
+			altoCm = 14;	
 		}
 
-		return altoPx; 
+		return altoCm; 
 	}
 }

@@ -14,14 +14,13 @@ public class CargarInfoMasApps : MonoBehaviour
 	{
 		codigoIdiomaInfoMasApps = ObtenerCodigoIdiomaInfoMasApps ();
 		
-		DateTime proximaFechaActualizacion;
-		// Despite the key name, this holds the time of the last successful download; the cache is
-		// refreshed 7 days after it.
-		if (DateTime.TryParse (PlayerPrefs.GetString ("InfoMasAppsFechaDatosServidor" + "-" + codigoIdiomaInfoMasApps), out proximaFechaActualizacion))
+		DateTime fechaDatosServidor;
+		// The time of the last successful download; the cache is refreshed 7 days after it.
+		if (DateTime.TryParse (PlayerPrefs.GetString ("InfoMasAppsFechaDatosServidor" + "-" + codigoIdiomaInfoMasApps), out fechaDatosServidor))
 		{
 			// The time is stored with DateTime.ToString and parsed using the current culture, so a
 			// change of culture makes parsing fail and forces a download.
-			if ((DateTime.Now-proximaFechaActualizacion).TotalDays < 7)
+			if ((DateTime.Now-fechaDatosServidor).TotalDays < 7)
 			{
 				StartCoroutine (ObtenerMasAppsLocal ());
 			}

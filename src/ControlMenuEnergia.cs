@@ -256,15 +256,15 @@ public class ControlMenuEnergia : MonoBehaviour {
 		numEnergiasExtraRecogidas++;
 		
 		//Programar animación gestionar la entrada de la energía en el marco
-		Vector3 cam = menuCamera.ViewportToWorldPoint(new Vector3(viewportPointCorazon.x, viewportPointCorazon.y, literalEnergia.transform.position.z-menuCamera.transform.position.z));
+		Vector3 origen = menuCamera.ViewportToWorldPoint(new Vector3(viewportPointCorazon.x, viewportPointCorazon.y, literalEnergia.transform.position.z-menuCamera.transform.position.z));
 		Vector3 final = literalEnergia.transform.position;
-		Transform efecto = (Transform) Instantiate (prefabCaminoChispasEnMenu, cam, prefabCaminoChispasEnMenu.rotation);
+		Transform efecto = (Transform) Instantiate (prefabCaminoChispasEnMenu, origen, prefabCaminoChispasEnMenu.rotation);
 		efecto.parent = this.transform;
 		efecto.GetComponent<ControlCaminoChispas>().fin = final;
 		// The sign is flipped for sources to the right so the angle from straight down is signed;
 		// 30 degrees are then taken off for the prefab's own rotation.
-		float offsetAngle = Vector2.Angle(new Vector2(cam.x-final.x,cam.y-final.y), new Vector2(0.0f,-1.0f));
-		if (cam.x-final.x > 0){
+		float offsetAngle = Vector2.Angle(new Vector2(origen.x-final.x,origen.y-final.y), new Vector2(0.0f,-1.0f));
+		if (origen.x-final.x > 0){
 			offsetAngle *= -1;
 		}
 		offsetAngle = offsetAngle - 30.0f; //rotacion por defecto del gameObject

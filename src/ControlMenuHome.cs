@@ -111,13 +111,13 @@ public class ControlMenuHome : MonoBehaviour {
 				Application.OpenURL(PlayerPrefs.GetString("InfoMasAppsUrl"));
 			}
 			if ( gesture.gameObject == forParents ) {
-				float tamPantallaPulgadas = 0.0f;
+				float anchoPantallaCm = 0.0f;
 				//seleccionar segun iPhone o iPad
 				if (Screen.dpi > 1.0f){
-					tamPantallaPulgadas = Screen.width/Screen.dpi*2.54f;
+					anchoPantallaCm = Screen.width/Screen.dpi*2.54f;
 				}
 				
-				if (tamPantallaPulgadas >= 11.0f) {
+				if (anchoPantallaCm >= 11.0f) {
 					//foto de la familia en Recibidor
 					StartCoroutine(ProgramarIrEscena("98-0-pares-iPad"));
 				}

@@ -164,13 +164,13 @@ public class ControlMoverCamaraEscenario3D : MonoBehaviour
 
     private void TappedHandler(object sender, System.EventArgs e)
     {
-        TouchScript.Gestures.TapGesture template = (TouchScript.Gestures.TapGesture)sender;
+        TouchScript.Gestures.TapGesture tapGesture = (TouchScript.Gestures.TapGesture)sender;
 
         if (permitirMovimientoEnEscenario3D)
         {
             RaycastHit hit;
 
-            Ray rayo = GetComponent<Camera>().ScreenPointToRay(template.ScreenPosition);
+            Ray rayo = GetComponent<Camera>().ScreenPointToRay(tapGesture.ScreenPosition);
             // Only colliders on layer 12 within 100 units are hit. Taps are ignored while movement
             // is blocked.
             if (Physics.Raycast(rayo, out hit, 100.0f, zonasDinamicasEscenario3DMask))
@@ -260,12 +260,12 @@ public class ControlMoverCamaraEscenario3D : MonoBehaviour
     {
         // Screen aspect ratio, so a horizontal drag turns the camera at the same rate per pixel as
         // a vertical one.
-        float alfa = (Screen.width / (float)Screen.height);
+        float ratio = (Screen.width / (float)Screen.height);
 
         // Se aplica un giro en ambos ejes (no hay que tener en cuenta el nivel de zoom, tampoco se aplica en el eje vertical),
         // pero la ubicación de la rotación del plano verde pasa a ser relativo al último toque (en lugar de a transform.rotation). 
         rotacionObjetivo = Quaternion.Euler(rotacionObjetivo.eulerAngles.x + direccionPan * (-(posPreviaDelToqueEnPantalla.y - posActualDelToqueEnPantalla.y)) * 70f, // 'important' speed factor
-                                            rotacionObjetivo.eulerAngles.y + direccionPan * (posPreviaDelToqueEnPantalla.x - posActualDelToqueEnPantalla.x) * 70f * alfa, // 'important' speed factor
+                                            rotacionObjetivo.eulerAngles.y + direccionPan * (posPreviaDelToqueEnPantalla.x - posActualDelToqueEnPantalla.x) * 70f * ratio, // 'important' speed factor
                                             0f);
     }
 

@@ -981,11 +981,11 @@ public class ControlPiezaPuzzle : MonoBehaviour {
 
     private void CalcularDistanciaVerticalSobreDedo(){
         if (GestorPartida.tipoJuegoSel == 0){
-            float suavizadoDedo = 0.375f; // centímetros          
+            float distanciaSobreDedo = 0.375f; // centímetros          
             float alturaPantalla = 1; // centímetros
             // This is the lift as a fraction of screen height. On a 10 cm screen, 0.375/10 =
             // 0.0375. Game type 1 uses no lift.
-            distanciaVerticalSobreDedo = (alturaPantalla / AspectoPantalla.CmAltoPantalla()) * suavizadoDedo; 
+            distanciaVerticalSobreDedo = (alturaPantalla / AspectoPantalla.CmAltoPantalla()) * distanciaSobreDedo; 
         } else {
             distanciaVerticalSobreDedo = 0; 
         }
@@ -1118,23 +1118,22 @@ public class ControlPiezaPuzzle : MonoBehaviour {
 
 	private void AsignarZVolverEscenario(){
         
-        // Despite its name, this holds a z value. It starts at -100 and moves below the deepest
-        // puzzle-layer piece at or beyond -100, which sends the returning piece behind those
-        // pieces.
-        float maxX = -100;
+        // It starts at -100 and moves below the deepest puzzle-layer piece at or beyond -100, which
+        // sends the returning piece behind those pieces.
+        float maxZ = -100;
 
         transform.localPosition = new Vector3(transform.localPosition.x, transform.localPosition.y, 0);
         
         ControlPiezaPuzzle[] objetosEscenario3D = transformObjetosEscenario3D.GetComponentsInChildren<ControlPiezaPuzzle>();
         for (int i = 0; i < objetosEscenario3D.Length; i++) {
             if (objetosEscenario3D[i].gameObject.layer == numLayerObjetosPuzzle){
-                if (objetosEscenario3D[i].transform.localPosition.z <= maxX){
-                    maxX = objetosEscenario3D[i].transform.localPosition.z - 1;
+                if (objetosEscenario3D[i].transform.localPosition.z <= maxZ){
+                    maxZ = objetosEscenario3D[i].transform.localPosition.z - 1;
                 }
             }
         }
-        transform.localPosition = new Vector3(transform.localPosition.x, transform.localPosition.y, maxX);
-        posLocalDestinoVolverEscenario3D.z = maxX;
+        transform.localPosition = new Vector3(transform.localPosition.x, transform.localPosition.y, maxZ);
+        posLocalDestinoVolverEscenario3D.z = maxZ;
 
 	}
 
@@ -1146,12 +1145,12 @@ public class ControlPiezaPuzzle : MonoBehaviour {
 	}
 
 	private void ReasignarMaxZObjetosOk(){
-        float posAnteriorDete = transform.localPosition.z;
+        float zAnterior = transform.localPosition.z;
         ControlPiezaPuzzle[] objetosOk = transformObjetosOk.GetComponentsInChildren<ControlPiezaPuzzle>();
         for (int i = 0; i < objetosOk.Length; i++) {
             // Pieces in front of this one move back by one unit. This one then takes the front
             // slot, which keeps the z values distinct.
-            if (objetosOk[i].transform.localPosition.z < posAnteriorDete){
+            if (objetosOk[i].transform.localPosition.z < zAnterior){
                 objetosOk[i].transform.localPosition = new Vector3(objetosOk[i].transform.localPosition.x, objetosOk[i].transform.localPosition.y, objetosOk[i].transform.localPosition.z + 1);
             }
         }

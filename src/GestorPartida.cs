@@ -471,10 +471,10 @@ public class GestorPartida : MonoBehaviour {
 		string sFileName = nombreXML + ".xml"; 
 		
 		StreamReader reader = File.OpenText (sPath + "/" + sFileName); //si no existe lanza una excepción
-		string prueba = reader.ReadToEnd ();
+		string contenido = reader.ReadToEnd ();
 		
 		reader.Close ();
-		return prueba;
+		return contenido;
 	}
 	
 	public static void BorrarArchivoXML (string nombreXML)     // Borrar el fichero
@@ -611,31 +611,31 @@ public class GestorPartida : MonoBehaviour {
 	public bool SiguienteEscenarioNivel (out int sigEscenario, out int sigNivel)
 	{
 		// Los 'escenarioSel' y 'nivelSel' son valores temporales (se protegen dejando el escenarioSel y nivelSel que tocan "reales")
-		int ordenLetraSiguiente = Int32.MaxValue;
+		int ordenSiguiente = Int32.MaxValue;
 		
 		sigEscenario = escenarioSel;	// si no se encuentra el nivel siguiente en los escenarios sigEscenario y sigNivel se guardan los que toca (los que se estaban usando)
 		sigNivel = nivelSel+1;
 		
 		if (sigNivel < NumNivelesEscenarioSel()) 	// no hace falta buscar mas si el siguiente nivel existe en el mismo escenario (pueste que ordenNivelesEscenario ya es el mínimo en este tipo)
 		{
-			ordenLetraSiguiente = ordenNivelesEscenario[sigNivel, escenarioSel];
+			ordenSiguiente = ordenNivelesEscenario[sigNivel, escenarioSel];
 		}
 		
-		for (int ee = 0; ee < GestorPartida.NumEscenarios (); ee++)	// no llamamos a PuntuacionesNivelesEscenarioSel ()
+		for (int indiceEscenario = 0; indiceEscenario < GestorPartida.NumEscenarios (); indiceEscenario++)	// no llamamos a PuntuacionesNivelesEscenarioSel ()
 		{
 			// A completed scenario would index past the order table, so it is skipped.
-			if (puntuacionesEscenarios[ee].puntuacionesNiveles.Count < numNivelesEscenarios[ee])
+			if (puntuacionesEscenarios[indiceEscenario].puntuacionesNiveles.Count < numNivelesEscenarios[indiceEscenario])
 			{
 				// Strict less-than means on ties the current scenario or the earlier one wins.
-				if (ordenNivelesEscenario[puntuacionesEscenarios[ee].puntuacionesNiveles.Count, ee] < ordenLetraSiguiente)
+				if (ordenNivelesEscenario[puntuacionesEscenarios[indiceEscenario].puntuacionesNiveles.Count, indiceEscenario] < ordenSiguiente)
 				{
-					sigEscenario = ee;
-					sigNivel = puntuacionesEscenarios[ee].puntuacionesNiveles.Count; 
-					ordenLetraSiguiente = ordenNivelesEscenario[sigNivel, sigEscenario];
+					sigEscenario = indiceEscenario;
+					sigNivel = puntuacionesEscenarios[indiceEscenario].puntuacionesNiveles.Count; 
+					ordenSiguiente = ordenNivelesEscenario[sigNivel, sigEscenario];
 				}
 			}
 		}
 		
-		return (ordenLetraSiguiente != Int32.MaxValue);
+		return (ordenSiguiente != Int32.MaxValue);
 	}
 }

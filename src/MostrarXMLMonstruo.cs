@@ -29,8 +29,8 @@ public class MostrarXMLMonstruo : MonoBehaviour
 	
 	void TappedHandler (object sender, System.EventArgs e)
 	{
-		TouchScript.Gestures.TapGesture barrilGesture = (TouchScript.Gestures.TapGesture) sender;
-		if (barrilGesture.gameObject == obtenerXML)
+		TouchScript.Gestures.TapGesture tapGesture = (TouchScript.Gestures.TapGesture) sender;
+		if (tapGesture.gameObject == obtenerXML)
 		{
 			verXML = !verXML;
 			if (verXML)

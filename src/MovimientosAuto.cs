@@ -144,15 +144,15 @@ public class MovimientosAuto : MonoBehaviour
         {
             easeParaMovimiento = easeTypeForzado;
         }
-        float factorXDirecionMovimiento = Random.Range(-radioMaxMovimiento, radioMaxMovimiento);
-        float factorYDirecionMovimiento = Random.Range(-radioMaxMovimiento, radioMaxMovimiento);
+        float xDestino = Random.Range(-radioMaxMovimiento, radioMaxMovimiento);
+        float yDestino = Random.Range(-radioMaxMovimiento, radioMaxMovimiento);
         // Keeps the current Z so the absolute move only changes X and Y.
         float currentZ = transform.localPosition.z;
         sequenceMovimiento = new Sequence(new SequenceParms().IntId(1).Loops(1));
         sequenceMovimiento.AppendInterval(esperaPrimerMovimiento);
         sequenceMovimiento.Append(HOTween.To(this.transform, tiempoMovimiento, new TweenParms().
             IntId(1).
-            Prop("localPosition", new Vector3(factorXDirecionMovimiento, factorYDirecionMovimiento, currentZ), false).
+            Prop("localPosition", new Vector3(xDestino, yDestino, currentZ), false).
             Ease(easeParaMovimiento).
             OnComplete(ContinuarLineasAleatorias, tiempoMovimiento, radioMaxMovimiento, esperaSiguientesMovimientos)));
 

@@ -241,8 +241,8 @@ public class MovimientosAutom : MonoBehaviour
     /// </summary>
     void LineasAleatorias(float esperaPrimerMovimiento, float esperaSiguientesMovimientos)
     {
-        float factorXDirecionMovimiento = Random.Range(-factorMovimiento, factorMovimiento);
-        float factorYDirecionMovimiento = Random.Range(-factorMovimiento, factorMovimiento);
+        float xDestino = Random.Range(-factorMovimiento, factorMovimiento);
+        float yDestino = Random.Range(-factorMovimiento, factorMovimiento);
         float currentZ = transform.localPosition.z;
 
         // With loopsTween 0 nothing is started, which ends the chain.
@@ -252,7 +252,7 @@ public class MovimientosAutom : MonoBehaviour
             sequenceMovimiento.AppendInterval(esperaPrimerMovimiento);
             sequenceMovimiento.Append(HOTween.To(this.transform, tiempoMovimiento, new TweenParms().
                 IntId(1).
-                Prop("localPosition", new Vector3(factorXDirecionMovimiento, factorYDirecionMovimiento, currentZ), false).
+                Prop("localPosition", new Vector3(xDestino, yDestino, currentZ), false).
                 Ease(easeTypeTween).
                 OnComplete(ContinuarLineasAleatorias, esperaSiguientesMovimientos)));
             sequenceMovimiento.Play();

@@ -32,10 +32,10 @@ public class PaginacionNumPagina : MonoBehaviour {
 				paginas[i].SetActive (false); 
 				paginasSel[i].SetActive (false); 
 			}
-			int numPagMostradas = paginas.Length - numPaginas;
+			int numPagOcultas = paginas.Length - numPaginas;
 			// Shifts the row by half the spacing of each hidden dot so the visible dots stay
 			// centred.
-			transform.localPosition = new Vector3(numPagMostradas * separacion / 2, transform.localPosition.y, transform.localPosition.z);
+			transform.localPosition = new Vector3(numPagOcultas * separacion / 2, transform.localPosition.y, transform.localPosition.z);
 			
 			ActualizarPagActual(numPagActual);
 		}
