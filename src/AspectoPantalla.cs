@@ -59,7 +59,7 @@ public class AspectoPantalla : MonoBehaviour {
 		float altoCm;
 		// Screen.dpi can be 0 when unknown, so a fixed 14 cm is used instead.
 		if (Screen.dpi > 1) {
-			altoCm = (float)Screen.height / Screen.dpi * 2.54f;
+			altoCm = Screen.height / Screen.dpi * 2.54f;
 		} else { // Valor emulado aproximado de un BQ Edison 2
 			altoCm = 14;	
 		}

@@ -35,10 +35,10 @@ public class ControlMenuSeleccionMonstruo : MonoBehaviour {
 		int numMonstruos = Mathf.Min(monstruos.Length, GestorPartida.NumNivelesEscenarioSel() );
 		// Pages round up, e.g. 8 monsters at 6 per page gives 2 pages; counts are capped at the
 		// button count so surplus levels get no page.
-		int numPaginasNecesarias = (int)Mathf.Ceil ( (float)numMonstruos / (float)numMonstruosPorPagina  );
+		int numPaginasNecesarias = (int)Mathf.Ceil ( (float)numMonstruos / numMonstruosPorPagina  );
 		// The start page is the page holding nivelSel, e.g. nivelSel 7 with 6 per page gives page
 		// 1; nivelSel -1 from the montar path floors to page -1.
-		paginacionFondoPaginas.InicializarPaginacion (numPaginasNecesarias, Mathf.FloorToInt ( (float)GestorPartida.nivelSel / (float)numMonstruosPorPagina ) );
+		paginacionFondoPaginas.InicializarPaginacion (numPaginasNecesarias, Mathf.FloorToInt ( (float)GestorPartida.nivelSel / numMonstruosPorPagina ) );
 
 		fondo.GetComponent<Renderer> ().material.mainTexture = Resources.Load ("FondosEscenarioSelMonstruo/" + GestorPartida.escenarioSel + "-" + GestorPartida.NombreEscenarioSel()) as Texture;	// al estar dentro de una carpeta Resources/ no hace falta poner la ruta relativa sino a partir de Resources/
 

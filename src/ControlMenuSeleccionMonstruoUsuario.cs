@@ -58,10 +58,10 @@ public class ControlMenuSeleccionMonstruoUsuario : MonoBehaviour {
 		}
 		int numMonstruos = Mathf.Min(monstruos.Length, monstruosUsuario.Count + offsetPrimerMonstruo);
 		// Pages round up: 8 slots at 6 per page gives 2 pages.
-		int numPaginas = (int)(Mathf.Ceil((float)numMonstruos / (float)numMonstruosPorPagina));
+		int numPaginas = (int)(Mathf.Ceil((float)numMonstruos / numMonstruosPorPagina));
 		// The start page holds the selected monster's slot. With offset 1 and selected index 5,
 		// slot 6 falls on page 1 (the second); an index of -1 with offset 1 gives page 0.
-		paginacionFondoPaginas.InicializarPaginacion(numPaginas, Mathf.FloorToInt((float)(GestorPartida.indiceMonstruoUsuarioSel+offsetPrimerMonstruo) / (float)numMonstruosPorPagina));
+		paginacionFondoPaginas.InicializarPaginacion(numPaginas, Mathf.FloorToInt((float)(GestorPartida.indiceMonstruoUsuarioSel+offsetPrimerMonstruo) / numMonstruosPorPagina));
 
 		if (offsetPrimerMonstruo == 1) {
 			monstruos[0].SetActive(false); // su lugar lo ocupa el boton de nuevo monstruo
@@ -128,7 +128,7 @@ public class ControlMenuSeleccionMonstruoUsuario : MonoBehaviour {
 		}
 		// The centre is the average of the bounds centres of the active renderers only; inactive
 		// pieces take no part in size or position.
-		centroSombrasMonstruo /= (float)numRecs;
+		centroSombrasMonstruo /= numRecs;
 
 		// calculo dimensiones de la caja que contiene a las sombras del monstruo
 		Bounds brectSombrasMonstruo = new Bounds(centroSombrasMonstruo, Vector3.zero);

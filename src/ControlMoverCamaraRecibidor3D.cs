@@ -196,7 +196,7 @@ public class ControlMoverCamaraRecibidor3D : MonoBehaviour
 	private void SumarMovimientoPanARotacionObjetivo_v2(Vector2 posPreviaDelToqueEnPantalla, Vector2 posActualDelToqueEnPantalla)
 	{
 		//Vamos calculando cuanto va rotando lo que hemos pulsado en la camara
-		float ratio = (float)Screen.width / (float)Screen.height;
+		float ratio = (float)Screen.width / Screen.height;
 
 		// Horizontal drag in normalized screen units becomes yaw; with factor 2.5 and a 16:9
 		// screen, a 0.1 drag turns 0.1*2.5*70*1.78, about 31 degrees.

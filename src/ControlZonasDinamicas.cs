@@ -445,8 +445,8 @@ public class ControlZonasDinamicas : MonoBehaviour {
 	void ActualizarPosicionCajonContenedorObjetosTween(TweenEvent data){
 		// The parameter array order is fixed where the tween is built: index 0 is the item
 		// container, which may be null, and index 1 is the drawer.
-		Transform objetosCajon=((object[])data.parms)[0] as Transform;
-		Transform zonaSel=((object[])data.parms)[1] as Transform;
+		Transform objetosCajon=data.parms[0] as Transform;
+		Transform zonaSel=data.parms[1] as Transform;
 		
 		ActualizarPosicionCajonContenedorObjetos(objetosCajon,zonaSel);
 	}
@@ -675,7 +675,7 @@ public class ControlZonasDinamicas : MonoBehaviour {
 	//data.parms sera new object[]{objetosCajon} o con objetosPuerta u objetosCojin
 	void FinCerrarYRevisarSiHayZonaPendienteAbrirTween(TweenEvent data){
 		// Index 0 is the container of the zone just closed, or null when that zone has no items.
-		Transform contenedorObjetosZonaCerrada=((object[])data.parms)[0] as Transform;
+		Transform contenedorObjetosZonaCerrada=data.parms[0] as Transform;
 		FinCerrarYRevisarSiHayZonaPendienteAbrir(contenedorObjetosZonaCerrada);
 	}
 	

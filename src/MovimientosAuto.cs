@@ -169,9 +169,9 @@ public class MovimientosAuto : MonoBehaviour
         {
             // Casts follow the order of the OnComplete arguments; changing that order breaks these
             // indexes.
-            float tiempoMovimiento = (float)((object[])data.parms)[0];
-            float radioMaxMovimiento = (float)((object[])data.parms)[1];
-            float esperaSiguientesMovimientos = (float)((object[])data.parms)[2];
+            float tiempoMovimiento = (float)data.parms[0];
+            float radioMaxMovimiento = (float)data.parms[1];
+            float esperaSiguientesMovimientos = (float)data.parms[2];
             LineasAleatorias(tiempoMovimiento, radioMaxMovimiento, esperaSiguientesMovimientos, esperaSiguientesMovimientos);
         }
 

@@ -269,7 +269,7 @@ public class MovimientosAutom : MonoBehaviour
     {
         if (data != null && data.parms != null)
         {
-            float esperaSiguientesMovimientos = (float)((object[])data.parms)[0];
+            float esperaSiguientesMovimientos = (float)data.parms[0];
             LineasAleatorias(esperaSiguientesMovimientos, esperaSiguientesMovimientos);
         }
     }
