@@ -374,8 +374,8 @@ public class ControlPiezaPuzzle : MonoBehaviour {
                 revisarVolverEscenario3D = false;
             } else {
                 // During the first maxTiempo… seconds of the return (0.15 by default), the
-                // enlarged collider stays, so a new press can catch the piece again (onPress, line
-                // 368). After that the collider is shrunk to zero.
+                // enlarged collider stays, so a new press can catch the piece again (onPress). After
+                // that the collider is shrunk to zero.
                 tiempoAcumuladoRevisarVolverEscenario3D += Time.deltaTime;
                 if (tiempoAcumuladoRevisarVolverEscenario3D > maxTiempoAcumuladoRevisarVolverEscenario3DPermitiendoRepesca){
                     colliderParaRotacionObjeto.size = new Vector3(0, 0, 0);
@@ -402,8 +402,8 @@ public class ControlPiezaPuzzle : MonoBehaviour {
         if(colliderParaRotacionObjeto.enabled == true){
             var gesture = (PressGesture)sender;
             if (gestureStateChangeEventArgs.State == Gesture.GestureState.Recognized){
-                // A press while a gesture is already active is a second finger. Line 394 flags it
-                // so the pan anchors to the first touch again.
+                // A press while a gesture is already active is a second finger. The else branch
+                // flags it so the pan anchors to the first touch again.
                 if (gestoActivo == false){
                     gestoActivo = true;
                     if (GestorPartida.tipoJuegoSel == 0){
@@ -742,8 +742,8 @@ public class ControlPiezaPuzzle : MonoBehaviour {
                         Transform auxParent;
                         // Ok shadows nested in a "Contenedor" are moved to SombrasOk for the
                         // comparison, so their localPosition is in the same space as
-                        // sombraKoObjeto. If they match they stay there; otherwise line 697 puts
-                        // them back.
+                        // sombraKoObjeto. If they match they stay there; otherwise the check below
+                        // puts them back.
                         if (sombrasOkObjeto[i].parent.name == "Contenedor") {
                             auxSombraOkLlevadaAContenedor = true;
                             auxParent = sombrasOkObjeto[i].parent;

@@ -163,7 +163,7 @@ public class ControlZonasDinamicas : MonoBehaviour {
 		DatosAbrirCerrarZona datosAbrirZona=ObtenerDatosAbrir(zonaSel);
 		
 		//Se está ejecutando una de las animaciones en otro objeto, hago un mini-pool y se abrirá cuando cierre
-		//el actualmente abierto, se mira en la función FinCerrarYRevisarSiHayPendienteAbrir()
+		//el actualmente abierto, se mira en la función FinCerrarYRevisarSiHayZonaPendienteAbrir()
 		if(datosAbrirZona.zona!=null){
 			// The zone is stored before any close starts, because the close's completion reads
 			// this queue to decide what to open next.

@@ -42,7 +42,7 @@ public class PadresTextosContenido : MonoBehaviour
 		literalPerQueTexto.text = Idioma.Texto("PadresTextosContenido-PerQueTexto");
 
 		// Esto es porque el texto de PadresTextosContenido-AgradaTitulo en tres lineas en inlges en vez de dos
-		// desplaza el titulo y hasta el cartel del veget√°n que es el que estando en la vertical del texto anterior no se mira bien
+		// desplaza el titulo y hasta el cartel del vegetán que es el que estando en la vertical del texto anterior no se mira bien
 		if (Idioma.SystemLanguageActual() == SystemLanguage.English)
 		{
 			// The English title wraps to three lines instead of two, so it is moved up 0.3 units
